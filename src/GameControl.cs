@@ -144,7 +144,7 @@ public class GameControl : MonoBehaviour
             {
                 if (WeaponManager.Instance.UseTryWeapon)
                 {
-                    int tryId = WeaponManager.Instance.TryWeaponId;
+                    string tryId = WeaponManager.Instance.TryWeaponId;
                 }
             }
         }
@@ -156,7 +156,7 @@ public class GameControl : MonoBehaviour
             {
                 if (WeaponManager.Instance.UseTryWeapon)
                 {
-                    int tryId = WeaponManager.Instance.TryWeaponId;
+                    string tryId = WeaponManager.Instance.TryWeaponId;
                 }
             }
         }
@@ -168,7 +168,7 @@ public class GameControl : MonoBehaviour
             {
                 if (WeaponManager.Instance.UseTryWeapon)
                 {
-                    int tryId = WeaponManager.Instance.TryWeaponId;
+                    string tryId = WeaponManager.Instance.TryWeaponId;
                 }
             }
         }

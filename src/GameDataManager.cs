@@ -88,6 +88,11 @@ public class GameDataManager
         }
     }
 
+    public class SystemLanguage
+    {
+        public const int ENGLISH = 1;
+    }
+
     private static GameDataManager instance;
 
     private GameSaveData gameSaveData;

@@ -1,0 +1,65 @@
+using System;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the game as the start program joins it: the stand-in's frames, Player's scene builder and
+/// commands, on a fresh save folder with every static of the game cleared.
+/// </summary>
+public static class GameHost
+{
+    public static string DataPath;
+
+    public static void Boot(Action<string> beforeStart = null)
+    {
+        EngineLoop.Reset();
+        foreach (Type type in typeof(GameDataManager).Assembly.GetTypes())
+        {
+            if (type.IsGenericTypeDefinition)
+                continue;
+            foreach (FieldInfo f in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                if (!f.IsLiteral && !f.IsInitOnly)
+                    f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+            }
+            if (type.TypeInitializer != null)
+                type.TypeInitializer.Invoke(null, null);
+        }
+        Host.RealTime = false;
+        Host.Out = new StringWriter();
+        DataPath = Path.Combine(Path.GetTempPath(), "zombie-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(DataPath);
+        if (beforeStart != null)
+            beforeStart(DataPath);
+        Host.Start(DataPath);
+        for (int i = 0; i < 1000 && Scene() != "MainScene"; i++)
+            Host.Frame();
+        Assert.Equal("MainScene", Scene());
+        Host.Wait(0.5f);
+    }
+
+    public static string Scene()
+    {
+        return SceneManager.GetActiveScene().name;
+    }
+
+    /// <summary>Runs typed commands as a user would and returns what they printed.</summary>
+    public static string Exec(params string[] lines)
+    {
+        StringWriter output = new StringWriter();
+        Host.Out = output;
+        foreach (string line in lines)
+            Host.Execute(line);
+        return output.ToString();
+    }
+
+    public static GameObject Find(string path)
+    {
+        return GameObject.Find(path);
+    }
+}
