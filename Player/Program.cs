@@ -3,8 +3,10 @@
 // frames at the target frame rate and applies typed commands between frames.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -109,10 +111,13 @@ public static class Host
     /// <summary>Applies one typed command; false once the program should stop.</summary>
     public static bool Execute(string line)
     {
-        string[] words = line.Trim().Split(new[] { ' ' }, 4, StringSplitOptions.RemoveEmptyEntries);
-        if (words.Length == 0)
+        // A path with spaces ("Scroll View") goes in double quotes.
+        List<string> words = new List<string>();
+        foreach (Match m in Regex.Matches(line, "\"([^\"]*)\"|(\\S+)"))
+            words.Add(m.Groups[1].Success ? m.Groups[1].Value : m.Groups[2].Value);
+        if (words.Count == 0)
             return true;
-        string arg = words.Length > 1 ? words[1] : "";
+        string arg = words.Count > 1 ? words[1] : "";
         switch (words[0])
         {
             case "quit":
@@ -130,8 +135,8 @@ public static class Host
                 break;
             case "send":
                 GameObject target = Find(arg);
-                if (target != null && words.Length > 2)
-                    Send(target, words[2], words.Length > 3 ? words[3] : null);
+                if (target != null && words.Count > 2)
+                    Send(target, words[2], words.Count > 3 ? words[3] : null);
                 break;
             case "show":
                 GameObject shown = Find(arg);
@@ -145,9 +150,18 @@ public static class Host
         return !Application.QuitRequested;
     }
 
+    // As GameObject.Find, where a segment "#n" stands for the n-th child (rows made from one
+    // prefab share a name).
     static GameObject Find(string path)
     {
-        GameObject go = GameObject.Find(path);
+        string[] parts = path.Split('#');
+        GameObject go = GameObject.Find(parts[0].TrimEnd('/'));
+        for (int i = 1; i < parts.Length && go != null; i++)
+        {
+            int slash = parts[i].IndexOf('/');
+            Transform t = go.transform.GetChild(int.Parse(slash < 0 ? parts[i] : parts[i].Substring(0, slash)));
+            go = (slash < 0 ? t : t.Find(parts[i].Substring(slash + 1))).gameObject;
+        }
         if (go == null)
             Out.WriteLine("no active object " + path);
         return go;
@@ -163,8 +177,7 @@ public static class Host
                 ParameterInfo[] ps = info.GetParameters();
                 if (info.Name != method || ps.Length != (arg == null ? 0 : 1))
                     continue;
-                object[] args = arg == null ? new object[0]
-                    : new object[] { ps[0].ParameterType == typeof(int) ? (object)int.Parse(arg) : arg };
+                object[] args = arg == null ? new object[0] : new object[] { Argument(ps[0].ParameterType, arg) };
                 info.Invoke(behaviour, args);
                 return;
             }
@@ -172,14 +185,25 @@ public static class Host
         Out.WriteLine("no method " + method + " on " + target.name);
     }
 
+    // An int, a string, or for a component parameter (a trigger's Collider) the object at that path.
+    static object Argument(Type type, string arg)
+    {
+        if (type == typeof(int))
+            return int.Parse(arg);
+        if (typeof(Component).IsAssignableFrom(type))
+        {
+            GameObject go = Find(arg);
+            return go == null ? null : go.GetComponent(type);
+        }
+        return arg;
+    }
+
     static void Show(Transform t, string indent)
     {
         string line = indent + t.name + (t.gameObject.activeSelf ? "" : " (inactive)");
-        Text text = t.gameObject.GetComponents<Text>().Length > 0 ? t.GetComponent<Text>() : null;
-        if (text != null)
+        foreach (Text text in t.GetComponents<Text>())
             line += " text=\"" + text.text + "\"";
-        Image image = t.gameObject.GetComponents<Image>().Length > 0 ? t.GetComponent<Image>() : null;
-        if (image != null)
+        foreach (Image image in t.GetComponents<Image>())
             line += " fill=" + image.fillAmount + (image.sprite != null ? " sprite=" + image.sprite.name : "");
         Out.WriteLine(line);
         foreach (Transform child in t)

@@ -63,6 +63,11 @@ public class SoundManager : MonoBehaviour
 
     }
 
+    public void StopEffect()
+    {
+        effectSource.Stop();
+    }
+
     void Start()
     {
     }

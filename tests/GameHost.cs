@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Reflection.Emit;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -28,7 +29,14 @@ public static class GameHost
                     f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
             }
             if (type.TypeInitializer != null)
-                type.TypeInitializer.Invoke(null, null);
+            {
+                // Runs the static initialisers again (TypeInitializer.Invoke does not).
+                DynamicMethod rerun = new DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+                ILGenerator il = rerun.GetILGenerator();
+                il.Emit(OpCodes.Call, type.TypeInitializer);
+                il.Emit(OpCodes.Ret);
+                ((Action)rerun.CreateDelegate(typeof(Action)))();
+            }
         }
         Host.RealTime = false;
         Host.Out = new StringWriter();
