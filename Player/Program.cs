@@ -32,7 +32,7 @@ public static class SceneBuilder
             Transform canvas = new GameObject("Canvas").transform;
             // Scene content that the scripts look up with GameObject.Find before anything made it.
             canvas.Find("GroupWeaponListNew/GroupOne1/Scroll View");
-            canvas.Find("SlotButtons");
+            SlotButtons(canvas);
             Add<MenuPanel>(canvas, "MenuPanel");
             Add<SlotButtons>(canvas, "SlotButtons");
             Add<CoinAndDiamondGroup>(canvas, "CoinAndDiamondGroup");
@@ -46,15 +46,22 @@ public static class SceneBuilder
             GameObject camera = new GameObject("GameCamera");
             Add<Camera>(camera);
             Transform canvas = camera.transform.Find("Canvas");
-            canvas.Find("SlotButtons");
+            SlotButtons(canvas);
             Add<FenceItemControl>(new GameObject("Prop_Fence_01"));
-            Add<HUD>(canvas, "HUD");
             Add<SlotButtons>(canvas, "SlotButtons");
+            Add<HUD>(canvas, "HUD");
             Add<CoinAndDiamondGroup>(canvas, "CoinAndDiamondGroup");
             Add<TeachingControl>(canvas, "Teaching");
             Add<FPS>(canvas, "FPS");
             Add<GameControl>(new GameObject("GameControl"));
         }
+    }
+
+    // The slot bar's three buttons, which SlotButtons walks by child index.
+    static void SlotButtons(Transform canvas)
+    {
+        for (int i = 0; i < 3; i++)
+            canvas.Find("SlotButtons/BtnSlot" + i);
     }
 
     static void Add<T>(Transform parent, string path) where T : Component

@@ -200,9 +200,11 @@ namespace UnityEngine
             int i = first.IndexOf('/');
             if (i >= 0) { rest = first.Substring(i + 1); first = first.Substring(0, i); }
             GameObject hit = null;
-            foreach (bool roots in new[] { true, false })
+            // The loaded scene's objects come before those kept across loads, roots before children.
+            foreach (int pass in new[] { 0, 1, 2, 3 })
                 foreach (GameObject g in EngineLoop.objects.ToArray())
-                    if (g.name == first && g.activeInHierarchy && (g._transform.parentT == null) == roots)
+                    if (g.name == first && g.activeInHierarchy && g._transform.root.gameObject.keep == pass > 1
+                        && (g._transform.parentT == null) == (pass % 2 == 0))
                     {
                         if (string.IsNullOrEmpty(rest)) return g;
                         Transform t = g._transform.Find(rest, false);
@@ -230,6 +232,8 @@ namespace UnityEngine
                         if (!ser || f.IsInitOnly || f.GetValue(c) != null) continue;
                         Type ft = f.FieldType;
                         if (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+                        else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && c.gameObject.inScene)
+                            f.SetValue(c, c.transform.Find(f.Name).gameObject.GetComponent(ft)); // a child the prefab held
                         else if (typeof(Object).IsAssignableFrom(ft) && !ft.IsAbstract) f.SetValue(c, Make(ft, f.Name));
                     }
             }
