@@ -19,11 +19,6 @@ public class AimControl : MonoBehaviour
         }
     }
 
-    void Awake()
-    {
-        aimPoint = transform.Find("AimPoint");
-    }
-
     void Update()
     {
         UpdateTarget();

@@ -46,9 +46,9 @@ public class CoinAndDiamondGroup : MonoBehaviour
         if (b)
         {
             SAudio.Instance().PlayEffect("OGG/gem.ogg");
-            GameDataManager.Instance.Coins += num;
-            
-            
+            // A battle drop (needCount false) is only shown; the battle's end credits the total.
+            if (needCount)
+                GameDataManager.Instance.Coins += num;
         }else if (sign.Equals("-"))
         {
             GameDataManager.Instance.Coins -= num;
@@ -132,9 +132,9 @@ public class CoinAndDiamondGroup : MonoBehaviour
         {
             // Gems play "coin.ogg" while coins play "gem.ogg"; each name is used as it stands.
             SAudio.Instance().PlayEffect("coin.ogg");
-            GameDataManager.Instance.Diamond += num;
-            
-            
+            // A battle drop (needCount false) is only shown; the battle's end credits the total.
+            if (needCount)
+                GameDataManager.Instance.Diamond += num;
         }else if (sign.Equals("-"))
         {
             GameDataManager.Instance.Diamond -= num;

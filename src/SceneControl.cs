@@ -38,6 +38,17 @@ public class SceneControl : MonoBehaviour
         // Must run before any Update*Pos call, or the buttons would be moved to the zero vector.
         GetInitHudPos();
         ADControl.Instance.InitAd();
+        // Each loaded scene lays its controls out around the banner.
+        SceneManager.sceneLoaded += (scene, mode) =>
+        {
+            if (scene.name == "MainScene")
+                UpdateMainMenuPos();
+            else if (scene.name != "LoadScene")
+            {
+                UpdateHudButtonsPos();
+                UpdateLosePos();
+            }
+        };
     }
 
 

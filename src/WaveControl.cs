@@ -42,7 +42,11 @@ public class WaveControl : MonoBehaviour
             }
             foreach (SZombie zombie in waveZombies[w])
             {
-                zombie.GetComponent<ZombieControl>().StartRun();
+                // The air strike may have killed it while it waited.
+                if (!zombie.IsDead)
+                {
+                    zombie.GetComponent<ZombieControl>().StartRun();
+                }
             }
             while (gameControl.GetZombieCount(w + 1) > 0)
             {

@@ -17,6 +17,7 @@ public class Weapon : MonoBehaviour
     public static Weapon CurUseWeapon = null;
     private static Dictionary<string, Weapon> allWeapons = new Dictionary<string, Weapon>();
 
+    // The weapon prefab holds its sight (a child, with its aimPoint).
     public AimControl aimControl;
     private string weaponId;
     private int ammo;
@@ -89,7 +90,6 @@ public class Weapon : MonoBehaviour
         reloadDuration = float.Parse(data["ReloadDuration"]);
         shootSpeed = TryFindValueWithDic(SHOOT_SPEEDS, id, 0.3f);
         curAmmo = ammo;
-        aimControl = GetComponent<AimControl>();
         OnSetAimControlMoveMode();
     }
 
