@@ -838,8 +838,8 @@ public class HUD : MonoBehaviour
         WeaponManager.Instance.UseTryWeapon = false;
         GameDataManager.Instance.SaveData();
         // The coins and diamonds collected in this level are credited to the totals with the final
-        // flag set to true. The same call is made on the lose panel.
-        CoinAndDiamondGroup.instance.RefreshCoinData(curLevelHeadKillCoins + curLevelNormlKillCoins, "+", true);
+        // flag set to true, the coins flying to the counter. The lose panel credits them too.
+        CoinAndDiamondGroup.instance.RefreshCoinData(curLevelHeadKillCoins + curLevelNormlKillCoins, "+", true, true);
         CoinAndDiamondGroup.instance.RefreshDiamondData(curLevelDropDiamonds, "+", true);
         Weapon.CurUseWeapon.OnGameOver();
     }
