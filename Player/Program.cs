@@ -33,6 +33,7 @@ public static class SceneBuilder
             // Scene content that the scripts look up with GameObject.Find before anything made it.
             canvas.Find("GroupWeaponListNew/GroupOne1/Scroll View");
             SlotButtons(canvas);
+            Hidden(canvas, "ShopPanel", "PanelUpgradeWeapon");
             Add<MenuPanel>(canvas, "MenuPanel");
             Add<SlotButtons>(canvas, "SlotButtons");
             Add<CoinAndDiamondGroup>(canvas, "CoinAndDiamondGroup");
@@ -47,6 +48,7 @@ public static class SceneBuilder
             Add<Camera>(camera);
             Transform canvas = camera.transform.Find("Canvas");
             SlotButtons(canvas);
+            Hidden(canvas, "WinPanel", "LosePanel", "HUD/BackPanel", "HUD/BossWarning");
             Add<FenceItemControl>(new GameObject("Prop_Fence_01"));
             Add<SlotButtons>(canvas, "SlotButtons");
             Add<HUD>(canvas, "HUD");
@@ -57,11 +59,22 @@ public static class SceneBuilder
         }
     }
 
-    // The slot bar's three buttons, which SlotButtons walks by child index.
+    // The slot bar's three buttons, which SlotButtons walks by child index, and what both scenes
+    // hold hidden until the code shows it.
     static void SlotButtons(Transform canvas)
     {
         for (int i = 0; i < 3; i++)
-            canvas.Find("SlotButtons/BtnSlot" + i);
+            Hidden(canvas.Find("SlotButtons/BtnSlot" + i), "ImgLock", "ImgUnlock", "ImgMaxLevelFreeTrial");
+        for (int i = 1; i <= 10; i++)
+            Hidden(canvas, "Teaching/Teaching" + i);
+        Hidden(canvas, "PanelMessage/MessageBox");
+    }
+
+    // Objects the scene holds inactive (a child made on first use would be active).
+    static void Hidden(Transform parent, params string[] paths)
+    {
+        foreach (string path in paths)
+            parent.Find(path).gameObject.SetActive(false);
     }
 
     static void Add<T>(Transform parent, string path) where T : Component
