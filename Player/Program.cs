@@ -48,7 +48,7 @@ public static class SceneBuilder
             Add<Camera>(camera);
             Transform canvas = camera.transform.Find("Canvas");
             SlotButtons(canvas);
-            Hidden(canvas, "WinPanel", "LosePanel", "HUD/BackPanel", "HUD/BossWarning");
+            Hidden(canvas, "WinPanel/doubleReward", "WinPanel", "LosePanel", "HUD/BackPanel", "HUD/BossWarning");
             Add<FenceItemControl>(new GameObject("Prop_Fence_01"));
             Add<SlotButtons>(canvas, "SlotButtons");
             Add<HUD>(canvas, "HUD");
@@ -56,6 +56,9 @@ public static class SceneBuilder
             Add<TeachingControl>(canvas, "Teaching");
             Add<FPS>(canvas, "FPS");
             Add<GameControl>(new GameObject("GameControl"));
+            // The zones the zombies cross; the trigger callbacks come from `send`, as the physics would.
+            Add<InvincibleControl>(new GameObject("InvincibleZone"));
+            Add<SpeedUpControl>(new GameObject("SpeedUpZone"));
         }
     }
 

@@ -931,6 +931,8 @@ public class HUD : MonoBehaviour
 
         CoinAndDiamondGroup.instance.RefreshCoinData(curLevelHeadKillCoins + curLevelNormlKillCoins, "+", true);
         CoinAndDiamondGroup.instance.RefreshDiamondData(curLevelDropDiamonds, "+", true);
+        // Credited now, so a revived battle's win or next defeat credits only what comes after.
+        curLevelHeadKillCoins = curLevelNormlKillCoins = curLevelDropDiamonds = 0;
         Weapon.CurUseWeapon.OnGameOver();
     }
 

@@ -112,9 +112,6 @@ public class AdsAndBannerTests
         GameObject back = GameHost.Find("Canvas/HUD/BackPanel");
         Assert.True(back.activeSelf);
         Assert.Equal(0f, Time.timeScale);
-        // Stay resumes only with no other panel up; the stand-in makes them active, the scene held them hidden.
-        foreach (string panel in new[] { "PanelMessage/MessageBox", "WinPanel", "LosePanel" })
-            GameHost.Find("Canvas").transform.Find(panel).gameObject.SetActive(false);
         GameHost.Exec("send Canvas/HUD ButtonStayClick", "wait 0.1");
         Assert.False(back.activeSelf);
         Assert.Equal(1f, Time.timeScale);

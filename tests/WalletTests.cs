@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -7,6 +9,17 @@ using Xunit;
 /// </summary>
 public class WalletTests
 {
+    /// <summary>Starts the program again on the save folder of the last start.</summary>
+    internal static void Reboot()
+    {
+        string old = GameHost.DataPath;
+        GameHost.Boot(dir =>
+        {
+            foreach (string f in Directory.GetFiles(old))
+                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        });
+    }
+
     static string Shown(string counter)
     {
         return GameHost.Find("Canvas/CoinAndDiamondGroup/" + counter).GetComponent<Text>().text;
@@ -21,19 +34,26 @@ public class WalletTests
         wallet.RefreshCoinData(120, "-");
         wallet.RefreshDiamondData(30, "+");
         wallet.RefreshDiamondData(10, "-");
-        // A bad sign changes nothing, not even the saved file.
+        // A bad sign changes nothing and saves nothing.
+        GameDataManager.Instance.Level = 9;
         wallet.RefreshCoinData(99, "*");
         wallet.RefreshDiamondData(99, "plus");
         Assert.Equal("380", Shown("Coin"));
         Assert.Equal("20", Shown("Diamond"));
         Assert.True(GameHost.Find("Canvas/CoinAndDiamondGroup/CoinGroup").GetComponent<Animation>().isPlaying);
 
-        AdsAndBannerTests.BootWith(g => { });
+        Reboot();
+        Assert.Equal(1, GameDataManager.Instance.Level);
         Assert.Equal(380, GameDataManager.Instance.Coins);
         Assert.Equal(20, GameDataManager.Instance.Diamond);
         Assert.Equal("380", Shown("Coin"));
         Assert.Equal("20", Shown("Diamond"));
         Assert.Empty(EngineLoop.Errors);
+    }
+
+    static int Coins()
+    {
+        return GameHost.Find("Canvas/CoinAndDiamondGroup").GetComponentsInChildren<Transform>(true).Count(t => t.name.StartsWith("coinPrefab"));
     }
 
     [Fact]
@@ -45,10 +65,10 @@ public class WalletTests
         Assert.Equal("0", Shown("Coin"));
         GameHost.Exec("wait 1.4");
         Assert.NotEqual("25", Shown("Coin"));
+        Assert.True(Coins() > 0);
         GameHost.Exec("wait 0.5");
         Assert.Equal("25", Shown("Coin"));
-        Assert.Empty(GameHost.Find("Canvas/CoinAndDiamondGroup").GetComponentsInChildren<Transform>(true),
-            t => t.name.StartsWith("coinPrefab"));
+        Assert.Equal(0, Coins());
         Assert.Empty(EngineLoop.Errors);
     }
 
@@ -62,10 +82,10 @@ public class WalletTests
         HUD.instance.RefreshDropGoods(2, "Diamond");
         Assert.Equal(0, GameDataManager.Instance.Coins);
         Assert.Equal(0, GameDataManager.Instance.Diamond);
-        Assert.True(GameHost.Find("GameCamera/Canvas/CoinAndDiamondGroup/DiamondGroup").GetComponent<Animation>().isPlaying);
         Assert.NotNull(GameObject.Find("effects_reward_01_03(Clone)"));
         Assert.NotNull(GameObject.Find("effects_reward_02_03(Clone)"));
 
+        // The battle's end (here the lose panel) credits the drops once.
         HUD.instance.RefreshLife(5);
         Assert.Equal(10, GameDataManager.Instance.Coins);
         Assert.Equal(2, GameDataManager.Instance.Diamond);

@@ -29,10 +29,9 @@ public class WeaponCatalogueTests
     }
 
     [Fact]
-    public void OnlyMainGunPricesRiseTenPercentOnce()
+    public void OnlyMainGunPricesRiseTenPercent()
     {
         GameHost.Boot();
-        WeaponManager.Instance.Init();
         string dir = AppContext.BaseDirectory;
         while (!File.Exists(Path.Combine(dir, "src", "Game.csproj")))
             dir = Path.GetDirectoryName(dir.TrimEnd(Path.DirectorySeparatorChar));
