@@ -1,4 +1,4 @@
-// Stand-in for Ivy's RiseSdk ad and analytics SDK (RiseSdk, RiseSdkListener): a plain stand-in; no ads are shown, requests are only recorded and reward videos "play" at once.
+// Stand-in for the RiseSdk ad and analytics SDK (RiseSdk, RiseSdkListener): a plain stand-in; no ads are shown, requests are only recorded and reward videos "play" and pay on the next frame.
 using System;
 using UnityEngine;
 
