@@ -9,16 +9,6 @@ using Xunit;
 /// </summary>
 public class AdsAndBannerTests
 {
-    /// <summary>Starts the program on a save that a first start wrote and <paramref name="edit"/> changed.</summary>
-    public static void BootWith(Action<GameDataManager> edit)
-    {
-        GameHost.Boot();
-        edit(GameDataManager.Instance);
-        GameDataManager.Instance.SaveData();
-        byte[] save = File.ReadAllBytes(Path.Combine(GameHost.DataPath, "GameSaveData.txt"));
-        GameHost.Boot(dir => File.WriteAllBytes(Path.Combine(dir, "GameSaveData.txt"), save));
-    }
-
     static GameObject MessageBox()
     {
         return GameHost.Find("Canvas/PanelMessage/MessageBox");
@@ -71,7 +61,7 @@ public class AdsAndBannerTests
         GameHost.Exec("send Canvas/Teaching Show 5");
         Assert.True(IvySdk.Instance.GetCanShowBanner());
 
-        BootWith(d => d.Level = 2);
+        GameHost.BootWith(d => d.Level = 2);
         Assert.True(IvySdk.Instance.GetCanShowBanner());
         Assert.Equal(180, IvySdk.Instance.GetBannerHeight());
     }
@@ -89,7 +79,7 @@ public class AdsAndBannerTests
         float[] high = new float[paths.Length];
         for (int level = 1; level <= 2; level++)
         {
-            BootWith(d => { d.Level = level; d.TeachData["teach3"] = true; });
+            GameHost.BootWith(d => { d.Level = level; d.TeachData["teach3"] = true; });
             float[] y = level == 1 ? low : high;
             y[0] = Y(paths[0]);
             GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 0.5");
@@ -107,7 +97,7 @@ public class AdsAndBannerTests
     [Fact]
     public void BackKeyExitsFromMenuAndOpensTheBackPanelInBattle()
     {
-        BootWith(d => d.Level = 2);
+        GameHost.BootWith(d => d.Level = 2);
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 0.5", "key Escape", "wait 0.1");
         GameObject back = GameHost.Find("Canvas/HUD/BackPanel");
         Assert.True(back.activeSelf);

@@ -17,7 +17,7 @@ public class BattleTests
     /// <summary>Starts a battle on a save changed by <paramref name="edit"/> (level 1's tutorial hint skipped).</summary>
     public static void Play(Action<GameDataManager> edit = null)
     {
-        AdsAndBannerTests.BootWith(d => { d.TeachData["teach3"] = true; if (edit != null) edit(d); });
+        GameHost.BootWith(d => { d.TeachData["teach3"] = true; if (edit != null) edit(d); });
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 0.1");
     }
 

@@ -51,6 +51,27 @@ public static class GameHost
         Host.Wait(0.5f);
     }
 
+    /// <summary>Starts from a save that a first start wrote and <paramref name="edit"/> changed.</summary>
+    public static void BootWith(Action<GameDataManager> edit)
+    {
+        Boot();
+        edit(GameDataManager.Instance);
+        GameDataManager.Instance.SaveData();
+        byte[] save = File.ReadAllBytes(Path.Combine(DataPath, "GameSaveData.txt"));
+        Boot(dir => File.WriteAllBytes(Path.Combine(dir, "GameSaveData.txt"), save));
+    }
+
+    /// <summary>Starts the program again on a copy of the current save folder.</summary>
+    public static void Reboot()
+    {
+        string old = DataPath;
+        Boot(dir =>
+        {
+            foreach (string f in Directory.GetFiles(old))
+                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
+        });
+    }
+
     public static string Scene()
     {
         return SceneManager.GetActiveScene().name;

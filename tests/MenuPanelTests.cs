@@ -67,7 +67,7 @@ public class MenuPanelTests
     [Fact]
     public void MenuVideoPaysHundredCoinsPerLevel()
     {
-        AdsAndBannerTests.BootWith(g => g.Level = 3);
+        GameHost.BootWith(g => g.Level = 3);
         ADControl.Instance.ShowVideoAd(2);
         GameHost.Exec("wait 0.1");
         Assert.Equal(300, GameDataManager.Instance.Coins);
@@ -75,7 +75,7 @@ public class MenuPanelTests
         // Another video closing on the menu pays nothing.
         ADControl.Instance.ShowVideoAd(9);
         GameHost.Exec("wait 0.1");
-        WalletTests.Reboot();
+        GameHost.Reboot();
         Assert.Equal(300, GameDataManager.Instance.Coins);
         Assert.Empty(EngineLoop.Errors);
     }
@@ -83,7 +83,7 @@ public class MenuPanelTests
     [Fact]
     public void PlayStartsTheBattleOfThePlayersLevel()
     {
-        AdsAndBannerTests.BootWith(g => g.Level = 3);
+        GameHost.BootWith(g => g.Level = 3);
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 0.5");
         Assert.Equal("Level_3", GameHost.Scene());
         Assert.Equal("Level_3", GameDataManager.Instance.CurSelectSceneName);
@@ -102,7 +102,7 @@ public class MenuPanelTests
         SlotButtonsTests.ReloadMenu(g => { });
         Assert.Equal(1, RiseSdk.Instance.FullAdShows);
 
-        WalletTests.Reboot();
+        GameHost.Reboot();
         Assert.False(On("Teaching/Teaching1"));
         Assert.Empty(EngineLoop.Errors);
     }

@@ -14,12 +14,6 @@ public class SaveDataTests
     static readonly Type SaveType = typeof(GameDataManager).GetNestedType("GameSaveData", BindingFlags.NonPublic);
 
     // Boots a new process on copies of the current save folder's files.
-    static void Reboot()
-    {
-        string old = GameHost.DataPath;
-        GameHost.Boot(dir => { foreach (string f in Directory.GetFiles(old)) File.Copy(f, Path.Combine(dir, Path.GetFileName(f))); });
-    }
-
     static Dictionary<string, object> Saved()
     {
         return SaveType.GetFields().ToDictionary(f => f.Name, f => typeof(GameDataManager).GetField(f.Name).GetValue(GameDataManager.Instance));
@@ -57,7 +51,7 @@ public class SaveDataTests
         before["LoginData"] = new Dictionary<string, bool>(g.LoginData);
         before["TeachData"] = new Dictionary<string, bool>(g.TeachData);
 
-        Reboot();
+        GameHost.Reboot();
         Assert.Equal(before, Saved());
         Assert.Empty(EngineLoop.Errors);
     }

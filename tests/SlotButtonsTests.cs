@@ -56,7 +56,7 @@ public class SlotButtonsTests
         GameHost.Exec("click Canvas/SlotButtons/BtnSlot1", "wait 0.2");
         Assert.False(ListOpen());
 
-        AdsAndBannerTests.BootWith(g => g.Level = 5);
+        GameHost.BootWith(g => g.Level = 5);
         Assert.True(!Locked(0) && Locked(2));
         GameHost.Exec("click Canvas/SlotButtons/BtnSlot0", "click Canvas/SlotButtons/BtnSlot2", "wait 0.2");
         Assert.Equal(0, GameDataManager.Instance.CurSelectWeaponType);
@@ -68,7 +68,7 @@ public class SlotButtonsTests
     [Fact]
     public void SecondarySlotIsBoughtWithDiamondsOrByVideoFiveOrNoticesNoVideo()
     {
-        AdsAndBannerTests.BootWith(g => { g.Level = 10; g.Diamond = 150; });
+        GameHost.BootWith(g => { g.Level = 10; g.Diamond = 150; });
         Assert.Equal("200", Text("Canvas/SlotButtons/BtnSlot2/TextDiamond"));
         RiseSdk.Instance.RewardAdReady = false;
         GameHost.Exec("click Canvas/SlotButtons/BtnSlot2");
@@ -88,11 +88,11 @@ public class SlotButtonsTests
         GameHost.Exec("click Canvas/SlotButtons/BtnSlot2", "wait 0.2");
         Assert.Equal("霰弹枪", RowName(0));
 
-        AdsAndBannerTests.BootWith(g => { g.Level = 10; g.Diamond = 250; });
+        GameHost.BootWith(g => { g.Level = 10; g.Diamond = 250; });
         GameHost.Exec("click Canvas/SlotButtons/BtnSlot2");
         Assert.Equal("50", Text("Canvas/CoinAndDiamondGroup/Diamond"));
         Assert.False(GameHost.Find("Canvas/SlotButtons/BtnSlot2/TextDiamond").activeSelf);
-        WalletTests.Reboot();
+        GameHost.Reboot();
         Assert.True(GameDataManager.Instance.SecondaryIsUnlock);
         Assert.Equal(50, GameDataManager.Instance.Diamond);
         Assert.Empty(EngineLoop.Errors);

@@ -31,7 +31,7 @@ public class SoundTests
         Assert.Same(Resources.Load("audio/warning", typeof(AudioClip)), s[1].lastOneShot);
         Assert.Equal(2, s[1].oneShotCount);
 
-        AdsAndBannerTests.BootWith(d => d.SoundOpen = false);
+        GameHost.BootWith(d => d.SoundOpen = false);
         ADControl.Instance.ShowVideoAd(1);
         GameHost.Exec("wait 0.1");
         s = Sources();

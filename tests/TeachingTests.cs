@@ -52,7 +52,7 @@ public class TeachingTests
         Assert.Empty(EngineLoop.Errors);
 
         // Level 5 with the pistol selected (a new save's slot) switches to the main gun and shows 6.
-        AdsAndBannerTests.BootWith(d => d.Level = 5);
+        GameHost.BootWith(d => d.Level = 5);
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 2.5");
         Assert.True(Shown(6));
         Assert.Equal(0f, Time.timeScale);
@@ -67,7 +67,7 @@ public class TeachingTests
     [Fact]
     public void StepsSevenToTenWalkThroughSlotRowUpgradeAndClose()
     {
-        AdsAndBannerTests.BootWith(d => d.Coins = 100000);
+        GameHost.BootWith(d => d.Coins = 100000);
         string pistol = GameDataManager.Instance.PistolId;
         GameHost.Exec("send Canvas/Teaching Show 7", "send Canvas/Teaching ClickContinue 7", "wait 0.5");
         Assert.True(GameHost.Find("Canvas/GroupWeaponListNew").activeSelf);

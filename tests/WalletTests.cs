@@ -10,16 +10,6 @@ using Xunit;
 public class WalletTests
 {
     /// <summary>Starts the program again on the save folder of the last start.</summary>
-    internal static void Reboot()
-    {
-        string old = GameHost.DataPath;
-        GameHost.Boot(dir =>
-        {
-            foreach (string f in Directory.GetFiles(old))
-                File.Copy(f, Path.Combine(dir, Path.GetFileName(f)));
-        });
-    }
-
     static string Shown(string counter)
     {
         return GameHost.Find("Canvas/CoinAndDiamondGroup/" + counter).GetComponent<Text>().text;
@@ -42,7 +32,7 @@ public class WalletTests
         Assert.Equal("20", Shown("Diamond"));
         Assert.True(GameHost.Find("Canvas/CoinAndDiamondGroup/CoinGroup").GetComponent<Animation>().isPlaying);
 
-        Reboot();
+        GameHost.Reboot();
         Assert.Equal(1, GameDataManager.Instance.Level);
         Assert.Equal(380, GameDataManager.Instance.Coins);
         Assert.Equal(20, GameDataManager.Instance.Diamond);

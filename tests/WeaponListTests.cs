@@ -50,7 +50,7 @@ public class WeaponListTests
     [Fact]
     public void RowsSortByUnlockLevelWithTheirStateAndARowOpensItsDetail()
     {
-        AdsAndBannerTests.BootWith(g => g.Level = 6);
+        GameHost.BootWith(g => g.Level = 6);
         Open(0, 1);
         // Data order 1022, 1023 (video, sorts last), 1024 (level 6).
         Assert.Equal("M4步枪", Text(Row(0), "GroupOwnedInfo/Name"));
@@ -74,7 +74,7 @@ public class WeaponListTests
     [Fact]
     public void UpgradeAndStarUpChargeCoins()
     {
-        AdsAndBannerTests.BootWith(g => g.Coins = 1000);
+        GameHost.BootWith(g => g.Coins = 1000);
         Open(1, 0);
         Assert.Equal("手枪", Text(Detail + "TextName"));
         Assert.Equal("10", Text(Detail + "BtnUpgrade/TextUpgradeMoney"));
@@ -91,7 +91,7 @@ public class WeaponListTests
         Assert.True(On(Detail + "ImgStarBG/GroupStar/Child1"));
         Assert.Equal(Text(Detail + "TextLevel"), Text(Row(0), "GroupOwnedInfo/Level"));
 
-        WalletTests.Reboot();
+        GameHost.Reboot();
         Assert.Equal("6", LV("1001"));
         Assert.Equal(850, GameDataManager.Instance.Coins);
         Assert.Empty(EngineLoop.Errors);
@@ -100,7 +100,7 @@ public class WeaponListTests
     [Fact]
     public void UnlockWithDiamondsEquipsThenUpgradesWithDiamondsUntilShort()
     {
-        AdsAndBannerTests.BootWith(g => { g.Level = 6; g.Diamond = 103; });
+        GameHost.BootWith(g => { g.Level = 6; g.Diamond = 103; });
         Open(0, 1);
         Assert.True(On(Row(1), "GroupNoUnlocked/CanUnlockInfo"));
         Assert.True(On(Detail + "BtnUnlock"));
@@ -156,7 +156,7 @@ public class WeaponListTests
     [Fact]
     public void VideoEightCountsViewsThenUnlockNowEquips()
     {
-        AdsAndBannerTests.BootWith(g => g.Level = 5);
+        GameHost.BootWith(g => g.Level = 5);
         Open(0, 2);
         Assert.Equal("AK-47", Text(Detail + "TextName"));
         Assert.Equal("看视频解锁(0/3)", Text(Detail + "BtnVideoUnlock/TextUpgradeMoney"));

@@ -72,7 +72,7 @@ public class WeaponTests
     [Fact]
     public void SlotBarInBattleChangesTheWeapon()
     {
-        AdsAndBannerTests.BootWith(d => d.Level = 6);
+        GameHost.BootWith(d => d.Level = 6);
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 0.5");
         string main = GameDataManager.Instance.MainWeaponId;
         Assert.Equal("1001", Weapon());

@@ -19,7 +19,7 @@ public class ZombiePartsTests
         if (level == 1)
             GameHost.Boot();
         else
-            AdsAndBannerTests.BootWith(d => d.Level = level);
+            GameHost.BootWith(d => d.Level = level);
         GameHost.Exec("send Canvas/MenuPanel ButtonPlayGameClick", "wait 3");
         if (level == 1)
             GameHost.Exec("send GameCamera/Canvas/Teaching ClickContinue 3", "send GameCamera/Canvas/Teaching ClickContinue 4", "wait 1.2");
