@@ -48,7 +48,8 @@ public static class SceneBuilder
             Add<Camera>(camera);
             Transform canvas = camera.transform.Find("Canvas");
             SlotButtons(canvas);
-            Hidden(canvas, "WinPanel/doubleReward", "WinPanel", "LosePanel", "HUD/BackPanel", "HUD/BossWarning");
+            Hidden(canvas, "WinPanel/doubleReward", "WinPanel", "LosePanel", "HUD/BackPanel", "HUD/BossWarning",
+                "HUD/BuffTimerGroup/InfinityAmmoGroup", "HUD/BuffTimerGroup/RapidReloadGroup", "HUD/BuffTimerGroup/FenceGroup");
             Add<FenceItemControl>(new GameObject("Prop_Fence_01"));
             Add<SlotButtons>(canvas, "SlotButtons");
             Add<HUD>(canvas, "HUD");

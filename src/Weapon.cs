@@ -129,6 +129,15 @@ public class Weapon : MonoBehaviour
         {
             Reload();
         }
+        // The item held in the throw slot is used up shot by shot; with none left, the slot's gun is back in hand.
+        if (weaponId == GameDataManager.Instance.CurSpecialWeaponId)
+        {
+            WeaponManager.Instance.UsedSpecialWeapon(weaponId);
+            if (GameDataManager.Instance.CurSpecialWeaponId == "")
+            {
+                HUD.instance.ButtonThrowAway();
+            }
+        }
     }
 
     public bool IsMaxAmmo()

@@ -194,13 +194,27 @@ public class BattleTests
         Assert.Empty(EngineLoop.Errors);
 
         Play(d => { d.CurSpecialWeaponId = "1095"; d.CurSpecialWeaponNum = 1; });
+        Assert.DoesNotContain(Ui("HUD/BuffTimerGroup").Cast<Transform>(), group => group.gameObject.activeSelf);
         GameHost.Exec("wait 2.2", "send GameCamera/Canvas/HUD ButtonThrowSlotClick");
         Assert.True(GameHost.Find("Prop_Fence_01/Fence").activeSelf);
+        Assert.True(Ui("HUD/BuffTimerGroup/FenceGroup").gameObject.activeSelf);
         Assert.Equal("", GameDataManager.Instance.CurSpecialWeaponId);
         SZombie zombie = Living().Single(z => z.IsRunning);
         GameHost.Exec("wait 25");
         Assert.Equal(GameHost.Find("Prop_Fence_01").transform.position.z, zombie.transform.position.z, 2);
         Assert.Equal(5, HUD.instance.Life);
+        Assert.Empty(EngineLoop.Errors);
+
+        // A grenade goes in hand, is used up throw by throw, and then the pistol is back.
+        Play(d => { d.Level = 2; d.CurSpecialWeaponId = "1091"; d.CurSpecialWeaponNum = 2; });
+        GameHost.Exec("send GameCamera/Canvas/HUD ButtonThrowSlotClick", "send GameCamera/Canvas/HUD ButtonAutoFireClick");
+        WaitUntil(() => GameDataManager.Instance.CurSpecialWeaponNum == 1, 10);
+        Assert.Equal("X1", Text("HUD/BtnThrowSlot/TextRemain"));
+        Weapon grenade = Weapon.CurUseWeapon;
+        WaitUntil(() => GameDataManager.Instance.CurSpecialWeaponId == "", 10);
+        Assert.False(Ui("HUD/BtnThrowSlot/ImgIcon").gameObject.activeSelf);
+        Assert.NotSame(grenade, Weapon.CurUseWeapon);
+        Assert.Equal("12/12", Text("HUD/GroupReload/Text"));
         Assert.Empty(EngineLoop.Errors);
     }
 
