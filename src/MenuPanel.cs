@@ -4,8 +4,8 @@ using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The main menu (Canvas/MenuPanel): starts the battle of the player's level, pays the menu's
-/// reward videos (ids 1 to 4), offers a locked weapon as a free trial and runs the first-launch
-/// tour.
+/// reward videos (ids 1 to 4), offers a locked weapon as a free trial and runs the menu's
+/// tutorial hints.
 /// </summary>
 public class MenuPanel : MonoBehaviour
 {
@@ -23,13 +23,12 @@ public class MenuPanel : MonoBehaviour
 
     void Start()
     {
-        // The tour is marked done and saved before it is shown, so it appears only once.
-        string teachingStep = "teach1";
-        if (!GameDataManager.Instance.TeachData[teachingStep])
+        // At most one hint per visit: the tour, else the pistol's upgrade when it can be paid, else
+        // the slot bar once the main slot opens at level 5.
+        if (!ShowTeaching("teach1", 1, true)
+            && !ShowTeaching("teach2", 7, transform.parent.Find("SlotButtons").GetComponent<SlotButtons>().EnoughLevelUp(GameDataManager.Instance.PistolId)))
         {
-            GameDataManager.Instance.TeachData[teachingStep] = true;
-            GameDataManager.Instance.SaveData();
-            transform.parent.Find("Teaching").GetComponent<TeachingControl>().Show(1);
+            ShowTeaching("teach5", 5, GameDataManager.Instance.Level >= 5);
         }
         // HUD sets the flag on every third battle without a video.
         if (GameDataManager.Instance.isCanShowFullAd)
@@ -37,6 +36,21 @@ public class MenuPanel : MonoBehaviour
             GameDataManager.Instance.isCanShowFullAd = false;
             ADControl.Instance.ShowFullAd();
         }
+    }
+
+    /// <summary>
+    /// A hint is marked done and saved before it is shown, so it appears only once.
+    /// </summary>
+    private bool ShowTeaching(string teachingStep, int step, bool canShow)
+    {
+        if (!canShow || GameDataManager.Instance.TeachData[teachingStep])
+        {
+            return false;
+        }
+        GameDataManager.Instance.TeachData[teachingStep] = true;
+        GameDataManager.Instance.SaveData();
+        transform.parent.Find("Teaching").GetComponent<TeachingControl>().Show(step);
+        return true;
     }
 
     /// <summary>
@@ -80,6 +94,17 @@ public class MenuPanel : MonoBehaviour
         GameDataManager.Instance.CurSelectSceneName = "Level_" + GameDataManager.Instance.Level;
         GameDataManager.Instance.SaveData();
         SceneManager.LoadScene(GameDataManager.Instance.CurSelectSceneName);
+    }
+
+    /// <summary>
+    /// The earnings button plays reward video 1 when one is ready; nothing happens otherwise.
+    /// </summary>
+    public void ButtonEarningsClick()
+    {
+        if (ADControl.Instance.HasRewardAd(1))
+        {
+            ADControl.Instance.ShowVideoAd(1);
+        }
     }
 
     /// <summary>

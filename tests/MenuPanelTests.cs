@@ -65,11 +65,15 @@ public class MenuPanelTests
     }
 
     [Fact]
-    public void MenuVideoPaysHundredCoinsPerLevel()
+    public void EarningsVideoPaysHundredCoinsPerLevel()
     {
         GameHost.BootWith(g => g.Level = 3);
-        ADControl.Instance.ShowVideoAd(2);
-        GameHost.Exec("wait 0.1");
+        // With no video ready the button does nothing.
+        RiseSdk.Instance.RewardAdReady = false;
+        GameHost.Exec("send Canvas/MenuPanel ButtonEarningsClick", "wait 0.1");
+        Assert.Equal(0, GameDataManager.Instance.Coins);
+        RiseSdk.Instance.RewardAdReady = true;
+        GameHost.Exec("send Canvas/MenuPanel ButtonEarningsClick", "wait 0.1");
         Assert.Equal(300, GameDataManager.Instance.Coins);
         Assert.Equal("300", Canvas().Find("CoinAndDiamondGroup/Coin").GetComponent<Text>().text);
         // Another video closing on the menu pays nothing.

@@ -45,7 +45,8 @@ public class SaveDataTests
         g.CurSelectWeaponType = 2; g.IsFixedPerspective = true; g.IsAssessOver = true; g.TodayShowRateCount = 2;
         g.LastLoginTime = new DateTime(2024, 3, 1); g.FirstLoginTime = new DateTime(2024, 2, 1); g.SignTime = new DateTime(2024, 1, 1);
         g.LoginData["login2"] = true;
-        g.TeachData["teach6"] = true;
+        // Hints 7 and 5 are marked shown, or the menu would show one at the next start and save its flag.
+        g.TeachData["teach2"] = g.TeachData["teach5"] = g.TeachData["teach6"] = true;
         g.SaveData();
         Dictionary<string, object> before = Saved();
         before["LoginData"] = new Dictionary<string, bool>(g.LoginData);

@@ -65,11 +65,14 @@ public class TeachingTests
     }
 
     [Fact]
-    public void StepsSevenToTenWalkThroughSlotRowUpgradeAndClose()
+    public void MenuHintsSevenToTenWalkThroughTheUpgradeThenHintFiveShowsOnce()
     {
-        GameHost.BootWith(d => d.Coins = 100000);
+        // Once the tour is done, an affordable pistol upgrade takes hint 7 before hint 5 of level 5.
+        GameHost.BootWith(d => { d.Level = 5; d.Coins = 100000; });
         string pistol = GameDataManager.Instance.PistolId;
-        GameHost.Exec("send Canvas/Teaching Show 7", "send Canvas/Teaching ClickContinue 7", "wait 0.5");
+        Assert.True(Shown(7));
+        Assert.False(Shown(5));
+        GameHost.Exec("send Canvas/Teaching ClickContinue 7", "wait 0.5");
         Assert.True(GameHost.Find("Canvas/GroupWeaponListNew").activeSelf);
         Assert.True(Shown(8));
         GameHost.Exec("send Canvas/Teaching ClickContinue 8", "wait 0.1");
@@ -80,6 +83,14 @@ public class TeachingTests
         Assert.False(Shown(9));
         GameHost.Exec("send Canvas/Teaching ClickContinue 10", "wait 0.1");
         Assert.False(GameHost.Find("Canvas/GroupWeaponListNew/GroupTwo").activeSelf);
+
+        GameHost.Reboot();
+        Assert.False(Shown(7));
+        Assert.True(Shown(5));
+        GameHost.Exec("send Canvas/Teaching ClickContinue 5");
+        Assert.False(Shown(5));
+        GameHost.Reboot();
+        Assert.False(Shown(5) || Shown(7));
         Assert.Empty(EngineLoop.Errors);
     }
 }
