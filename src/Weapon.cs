@@ -129,7 +129,8 @@ public class Weapon : MonoBehaviour
         {
             Reload();
         }
-        // The item held in the throw slot is used up shot by shot; with none left, the slot's gun is back in hand.
+        // The item held in the throw slot is used up shot by shot; with none left, the slot's gun
+        // is back in hand.
         if (weaponId == GameDataManager.Instance.CurSpecialWeaponId)
         {
             WeaponManager.Instance.UsedSpecialWeapon(weaponId);
