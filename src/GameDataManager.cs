@@ -187,12 +187,15 @@ public class GameDataManager
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new GameSaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-            // The stream is only closed after a successful read; an exception here leaves it open
-            // and propagates to the caller.
-            gameSaveData = (GameSaveData)bf.Deserialize(file);
-
-
-            file.Close();
+            // An exception here propagates to the caller, the stream closed.
+            try
+            {
+                gameSaveData = (GameSaveData)bf.Deserialize(file);
+            }
+            finally
+            {
+                file.Close();
+            }
         }
         Diamond = gameSaveData.Diamond;
         Coins = gameSaveData.Coins;
@@ -218,9 +221,8 @@ public class GameDataManager
         IsAssessOver = gameSaveData.IsAssessOver;
 
         LastShowRateTime = gameSaveData.LastShowRateTime;
-        // Compares only the day of the month, so the same date in another month counts as the same
-        // day and keeps the count.
-        if (LastShowRateTime.Day != DateTime.Now.Day)
+        // The count is kept only on the same calendar day.
+        if (LastShowRateTime.Date != DateTime.Now.Date)
         {
             TodayShowRateCount = 0;
         }
@@ -341,9 +343,7 @@ public class GameDataManager
         gameSaveData.SecondaryIsUnlock = false;
         gameSaveData.LanguageSelect = 0;
         gameSaveData.FirstLoginTime = DateTime.Now;
-        // Reads this.FirstLoginTime, which is still the default DateTime at this point, not the
-        // time assigned just above.
-        gameSaveData.LastLoginTime = this.FirstLoginTime;
+        gameSaveData.LastLoginTime = gameSaveData.FirstLoginTime;
         gameSaveData.LoginDataIndex = 0;
         gameSaveData.EarningReward = 0;
         // 1 selects the secondary weapon as the default open type.

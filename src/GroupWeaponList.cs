@@ -768,8 +768,8 @@ public class GroupWeaponList : MonoBehaviour
                 }
                 else
                 {
-                    // 显示星星
-                    nobj.transform.Find("GunInfo/Stars").gameObject.SetActive(true);
+                    // 关闭星星
+                    nobj.transform.Find("GunInfo/Stars").gameObject.SetActive(false);
 
                     if (gunData.ContainsKey("UnlockType"))    //未解锁
                     {
@@ -780,7 +780,7 @@ public class GroupWeaponList : MonoBehaviour
                         string unlockType = gunData["UnlockType"].ToString();
                         if (unlockType.Equals("LoginReward"))
                         {
-                            string unlockDesc = gunData["UnlockDescCN"].ToString() ;
+                            string unlockDesc = GameDataManager.Instance.LanguageSelect == 0 ? gunData["UnlockDescCN"].ToString()  : gunData["UnlockDesc"].ToString() ;
                             nobj.transform.Find("GroupNoUnlocked/TobeUnlock/SignImg").GetComponent<Image>().sprite = Resources.Load("uiassets/weaponlistpanelnew/lock", typeof(Sprite)) as Sprite;
                             nobj.transform.Find("GroupNoUnlocked/TobeUnlock/Text").GetComponent<Text>().text = unlockDesc;
                         }
@@ -1563,7 +1563,7 @@ public class GroupWeaponList : MonoBehaviour
                     // upgrade ends up visible below.
                     if (unlocked)
                     {
-                        weaponGroupInfo.Find("ImgStarProgressBG").gameObject.SetActive(true);
+                        weaponGroupInfo.Find("ImgStarProgressBG").gameObject.SetActive(curLevel > 60 ? false : true);
                         weaponGroupInfo.Find("BtnUpgrade").gameObject.SetActive(false);
                         weaponGroupInfo.Find("BtnStarUp").gameObject.SetActive(false);
                         weaponGroupInfo.Find("BtnUnlock").gameObject.SetActive(false);
@@ -2237,9 +2237,7 @@ public class GroupWeaponList : MonoBehaviour
                 {
                     tran.Find("ImgEquipped").gameObject.SetActive(false);
                     tran.Find("ImgUsed").gameObject.SetActive(false);
-                    // Every row's AniGunBg is played here, not stopped. Only the equipped badges
-                    // are cleared.
-                    tran.Find("GunInfo/AniGunBg").GetComponent<Animation>().Play();
+                    tran.Find("GunInfo/AniGunBg").GetComponent<Animation>().Stop();
                 }
                 // This relies on CurSelectItemIndex still being the try weapon's row.
                 // ButtonItemClick sets it before calling showVideo(6).

@@ -468,6 +468,7 @@ public class HUD : MonoBehaviour
         {
             return;
         }
+        isPlayReloadAni = false;
         transform.Find("GroupReload").GetComponent<Animation>().Stop();
         // Shows the claw mark on one of two mirrored sides, at a random position within a range
         // set for each side.
@@ -1301,7 +1302,7 @@ public class HUD : MonoBehaviour
     /// </summary>
     void showVideo(int i)
     {
-        if (ADControl.Instance.HasRewardAd((int)AD_TYPE.GATLING))
+        if (ADControl.Instance.HasRewardAd(i))
         {
             if (i == (int)AD_TYPE.GATLING)
             {

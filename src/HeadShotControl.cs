@@ -41,7 +41,7 @@ public class HeadShotControl : MonoBehaviour
         }
         //引导父物体移动到僵尸脑袋位置
         Vector3 pos = new Vector3(transform.transform.localPosition.x, transform.transform.localPosition.y + 2.3f, transform.transform.localPosition.z);
-        headEffect.transform.localPosition = pos;
+        headEffect.transform.position = transform.parent.TransformPoint(pos);
         //计算相应的位置，制作飞溅血色特效
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect1/effect").gameObject.SetActive(true);
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect2/effect").gameObject.SetActive(true);
@@ -60,8 +60,8 @@ public class HeadShotControl : MonoBehaviour
                 float z = UnityEngine.Random.Range(-5, 6);
                 float jumpPower = UnityEngine.Random.Range(1, 5);
                 // Lands each fragment 2.25 below the effect, just under the 2.3 head offset, so
-                // pieces end near the zombie's base.
-                Vector3 endValue = new Vector3(x + headEffect.transform.localPosition.x, headEffect.transform.localPosition.y - 2.25f, z + headEffect.transform.localPosition.z);
+                // pieces end near the zombie's base. The jump is in the effect's own space.
+                Vector3 endValue = new Vector3(x, -2.25f, z);
                 headEffect.transform.Find("effect/Head_0" + i).DOLocalJump(endValue, jumpPower, 1, 1.5f).SetEase(Ease.Linear);
 
                 // Colliders are disabled so flying fragments do not collide with the scene during

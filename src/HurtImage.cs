@@ -15,9 +15,8 @@ public class HurtImage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Uses the camera's forward vector as Euler angles and shifts y by 180 so the text faces
-        // the camera.
-        Vector3 rota = Camera.main.transform.forward;
+        // Takes the camera's rotation and turns it 180 degrees about y so the text faces the camera.
+        Vector3 rota = Camera.main.transform.eulerAngles;
         rota.y -= 180;
         transform.eulerAngles = rota;
 

@@ -180,13 +180,13 @@ public class SlotButtons : MonoBehaviour
                 int maingunPower = WeaponManager.Instance.GetPower(GameDataManager.Instance.MainWeaponId);
                 int pistolPower = WeaponManager.Instance.GetPower(GameDataManager.Instance.PistolId);
                 int secondaryPower = WeaponManager.Instance.GetPower(GameDataManager.Instance.SecondaryWeaponId);
-                // Power values are used as keys, so two weapons with equal power would make Add
-                // throw.
+                // Power values are used as keys; of two weapons with equal power the first added
+                // keeps the key, so a tie goes to the main weapon, then the pistol.
                 Dictionary<string, string> tmp = new Dictionary<string, string>();
                 
                 tmp.Add(maingunPower.ToString(), GameDataManager.Instance.MainWeaponId);
-                tmp.Add(pistolPower.ToString(), GameDataManager.Instance.PistolId);
-                tmp.Add(secondaryPower.ToString(), GameDataManager.Instance.SecondaryWeaponId);
+                tmp.TryAdd(pistolPower.ToString(), GameDataManager.Instance.PistolId);
+                tmp.TryAdd(secondaryPower.ToString(), GameDataManager.Instance.SecondaryWeaponId);
 
                 ArrayList arrayPower = new ArrayList();
                 arrayPower.Add(maingunPower);

@@ -126,11 +126,14 @@ public class WeaponManager
 		Pistols = new ArrayList ();	
 		SpecialWeapons = new ArrayList ();
 
-		// Needs a save entry for every catalogue ID, or the lookups below throw. A duplicate ID
+		// A catalogue ID that an older save lacks gets a new entry: level 1, locked. A duplicate ID
 		// throws at Add.
 		foreach (JsonData data in allWeaponsData)
 		{
 			string keyID = data["ID"].ToString();
+			if (!saveDataDic.ContainsKey(keyID)) {
+				saveDataDic.Add(keyID, new WeaponSaveData { ID = keyID, LV = "1", Unlock = "false", CurAdTimes = "0" });
+			}
             data["LV"] = saveDataDic[keyID].LV;
             data["Unlock"] = saveDataDic[keyID].Unlock;
             data["CurAdTimes"] = saveDataDic [keyID].CurAdTimes;
@@ -234,8 +237,8 @@ public class WeaponManager
 		// The category lists share this object, so they see the new value too.
 		allWeaponsDic[weaponId][property] = data;		
 		
-		Dictionary<string,JsonData> lvDataDic = allWeaponLvDataDic[weaponId];
-		if (lvDataDic.ContainsKey("SlotLimit"))
+		Dictionary<string,JsonData> lvDataDic;
+		if (allWeaponLvDataDic.TryGetValue(weaponId, out lvDataDic) && lvDataDic.ContainsKey("SlotLimit"))
 		{
 			int type = (int)lvDataDic["SlotLimit"][0];
 			switch(type)
@@ -293,9 +296,11 @@ public class WeaponManager
 			BinaryFormatter bf = new BinaryFormatter ();
 			bf.Binder = new SaveDataBinder ();
 			FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-			saveDataDic = (Dictionary<string,WeaponSaveData>)bf.Deserialize(file);
-			
-			file.Close();
+			try {
+				saveDataDic = (Dictionary<string,WeaponSaveData>)bf.Deserialize(file);
+			} finally {
+				file.Close();
+			}
 		}
 	}
 	
@@ -630,7 +635,7 @@ public class WeaponManager
 	public void AddSpecialWeapon(string id)
 	{
 		if ((GameDataManager.Instance.CurSpecialWeaponId == null || GameDataManager.Instance.CurSpecialWeaponId == "")
-		    && (id == "1091" || id=="1092" || id == "1093") || (id == "1094"|| id == "1095")) {
+		    && (id == "1091" || id=="1092" || id == "1093" || id == "1094"|| id == "1095")) {
 			GameDataManager.Instance.CurSpecialWeaponId = id;
 			GameDataManager.Instance.CurSpecialWeaponNum = 1;
 			GameDataManager.Instance.SaveData();

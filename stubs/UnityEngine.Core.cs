@@ -345,6 +345,7 @@ namespace UnityEngine
             get { return parentT == null ? _localPosition : parentT.position + _localPosition; }
             set { _localPosition = parentT == null ? value : value - parentT.position; }
         }
+        public Vector3 TransformPoint(Vector3 local) { return position + local; }
         public Vector3 localScale { get { return _localScale; } set { _localScale = value; } }
         public Quaternion rotation
         {

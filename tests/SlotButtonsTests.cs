@@ -115,6 +115,17 @@ public class SlotButtonsTests
         ReloadMenu(g => { g.Level = 10; g.SecondaryIsUnlock = true; g.isBattleUpLV = true; });
         Assert.Equal(2, GameDataManager.Instance.CurSelectWeaponType);
         Assert.Equal("霰弹枪", Text("Canvas/GroupWeaponListNew/GroupTwo/TextName"));
+        // A tie in power goes to the main gun.
+        ReloadMenu(g =>
+        {
+            WeaponManager wm = WeaponManager.Instance;
+            wm.allWeaponLvDataDic["1022"] = wm.allWeaponLvDataDic["1012"];
+            wm.allWeaponsDic["1022"]["ReloadDuration"] = wm.allWeaponsDic["1012"]["ReloadDuration"];
+            wm.allWeaponsDic["1022"]["LV"] = "1";
+            Assert.Equal(wm.GetPower("1012"), wm.GetPower("1022"));
+            g.isBattleUpLV = true;
+        });
+        Assert.Equal(0, GameDataManager.Instance.CurSelectWeaponType);
         Assert.Empty(EngineLoop.Errors);
     }
 }

@@ -99,14 +99,20 @@ public class WeaponCatalogueTests
         wm.ChangeWeaponPropertyData("1022", "LV", "150");
         wm.ChangeWeaponPropertyData("1023", "Unlock", "true");
         wm.ChangeWeaponPropertyData("1013", "CurAdTimes", "2");
+        // A throw item has no level table.
+        wm.ChangeWeaponPropertyData("1093", "Unlock", "true");
         Assert.Equal("100", ((JsonData)wm.MainWeapons[0])["LV"].ToString());
         Assert.Equal("331", wm.GetData("1022")["Attack"]);
+        // A save from before a weapon was added to the catalogue.
+        wm.saveDataDic.Remove("1024");
+        wm.SaveData();
 
         string old = GameHost.DataPath;
         GameHost.Boot(dir => File.Copy(old + "/WeaponSaveData.txt", dir + "/WeaponSaveData.txt"));
         wm = WeaponManager.Instance;
-        Assert.Equal(new[] { "100", "57", "true", "2" }, new[] { wm.allWeaponsDic["1022"]["LV"], wm.allWeaponsDic["1023"]["LV"],
-            wm.allWeaponsDic["1023"]["Unlock"], wm.allWeaponsDic["1013"]["CurAdTimes"] }.Select(d => d.ToString()));
+        Assert.Equal(new[] { "100", "57", "true", "2", "true", "1", "false" }, new[] { wm.allWeaponsDic["1022"]["LV"], wm.allWeaponsDic["1023"]["LV"],
+            wm.allWeaponsDic["1023"]["Unlock"], wm.allWeaponsDic["1013"]["CurAdTimes"], wm.allWeaponsDic["1093"]["Unlock"],
+            wm.allWeaponsDic["1024"]["LV"], wm.allWeaponsDic["1024"]["Unlock"] }.Select(d => d.ToString()));
         Assert.Equal("331", wm.GetData("1022")["Attack"]);
         Assert.Empty(EngineLoop.Errors);
     }
@@ -148,11 +154,15 @@ public class WeaponCatalogueTests
         Assert.Equal("1091 2 False X2", shown());
         wm.UsedSpecialWeapon("1091");
         Assert.Equal("1091 1 False X1", shown());
-        // A mine or a barricade replaces whatever is held.
+        // A mine or a barricade is no different: taken up while another is held, else it stacks.
         wm.AddSpecialWeapon("1094");
-        Assert.Equal("1094 1 False X1", shown());
-        wm.UsedSpecialWeapon("1094");
+        Assert.Equal("1091 1 False X1", shown());
+        Assert.Equal("1094(Clone)", Weapon.CurUseWeapon.name);
+        wm.UsedSpecialWeapon("1091");
         Assert.Equal(" 0 True X1", shown());
+        wm.AddSpecialWeapon("1095");
+        wm.AddSpecialWeapon("1095");
+        Assert.Equal("1095 2 False X2", shown());
         Assert.Empty(EngineLoop.Errors);
     }
 }

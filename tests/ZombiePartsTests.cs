@@ -132,12 +132,14 @@ public class ZombiePartsTests
     {
         SZombie[] all = Battle(3);
         SZombie walker = Named(all, "Businessman"), flyer = all.OfType<SZombieFly>().First();
+        // A wave that stands off the panel's origin.
+        walker.transform.parent.localPosition = new Vector3(4, 1, -3);
         foreach (SZombie z in new[] { walker, flyer })
             z.GetComponent<ZombieControl>().Hurt(40, z.GetMuscle(true));
 
         // Under a wave the burst goes to the zombie panel, else beside the zombie (the flyer's holder).
         Transform burst = GameHost.Find("zombiePanel").transform.Find("effects_HeadShot_03(Clone)");
-        Assert.Equal(walker.transform.localPosition + new Vector3(0, 2.3f, 0), burst.localPosition);
+        Assert.True(walker.transform.position + new Vector3(0, 2.3f, 0) == burst.position);
         Assert.NotNull(flyer.transform.parent.Find("effects_HeadShot_03(Clone)"));
         int shown = Enumerable.Range(1, 4).Count(i => burst.Find("effect/Head_0" + i).gameObject.activeSelf);
         Assert.InRange(shown, 2, 4);
@@ -149,10 +151,13 @@ public class ZombiePartsTests
         Assert.True(neck.Find("effect1/effect").gameObject.activeSelf && neck.Find("effect2/effect").gameObject.activeSelf);
 
         Vector3 start = burst.Find("effect/Head_01").localPosition;
-        Host.Wait(0.5f);
-        Assert.NotEqual(start, burst.Find("effect/Head_01").localPosition);
+        Host.Wait(0.75f);
+        Vector3 flying = burst.Find("effect/Head_01").localPosition;
+        Assert.NotEqual(start, flying);
+        // Fragments jump in the burst's own space, to at most 5 from it sideways.
+        Assert.True(Mathf.Abs(flying.x) <= 5 && Mathf.Abs(flying.z) <= 5);
         // Gone 3 s after the kill, or with the zombie before that.
-        Host.Wait(2.6f);
+        Host.Wait(2.35f);
         Assert.True(burst == null && walker == null);
         Assert.Empty(EngineLoop.Errors);
     }
