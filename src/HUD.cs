@@ -292,8 +292,8 @@ public class HUD : MonoBehaviour
         string btnGenSuiIconPath = (GameDataManager.Instance.LanguageSelect == 0) ? "uiassets/battle/gensui_CN" : "uiassets/battle/gensui";
         transform.Find("BtnGenSui/Image").GetComponent<Image>().sprite = Resources.Load(btnGenSuiIconPath, typeof(Sprite)) as Sprite;
 
-        string btnPvpLifePath = (GameDataManager.Instance.LanguageSelect == 0) ? "uiassets/battle/life_2_CN" : "uiassets/battle/life_2";
-        transform.Find("GroupLife").GetComponent<Image>().sprite = Resources.Load(btnPvpLifePath, typeof(Sprite)) as Sprite;
+        string groupLifePath = (GameDataManager.Instance.LanguageSelect == 0) ? "uiassets/battle/life_2_CN" : "uiassets/battle/life_2";
+        transform.Find("GroupLife").GetComponent<Image>().sprite = Resources.Load(groupLifePath, typeof(Sprite)) as Sprite;
 
         //buff时间条文字  已注入响应字符串
         transform.Find("BuffTimerGroup/InfinityAmmoGroup/TextInfinityAmmo").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1051");
@@ -472,20 +472,20 @@ public class HUD : MonoBehaviour
         transform.Find("GroupReload").GetComponent<Animation>().Stop();
         // Shows the claw mark on one of two mirrored sides, at a random position within a range
         // set for each side.
-        int num = UnityEngine.Random.Range(0, 2);
-        float dt = UnityEngine.Random.Range(-50f, 160f);
-        float num2;
-        if (num == 0)
+        int side = UnityEngine.Random.Range(0, 2);
+        float posY = UnityEngine.Random.Range(-50f, 160f);
+        float posX;
+        if (side == 0)
         {
             transform.Find("GroupClawMark").localScale = new Vector3(1, 1, 1);
-            num2 = UnityEngine.Random.Range(-84f, 196f);
+            posX = UnityEngine.Random.Range(-84f, 196f);
         }
         else
         {
             transform.Find("GroupClawMark").localScale = new Vector3(-1f, 1f, 1f);
-            num2 = UnityEngine.Random.Range(-217f, 10f);
+            posX = UnityEngine.Random.Range(-217f, 10f);
         }
-        transform.Find("GroupClawMark").GetComponent<RectTransform>().anchoredPosition = new Vector2(num2, dt);
+        transform.Find("GroupClawMark").GetComponent<RectTransform>().anchoredPosition = new Vector2(posX, posY);
         SAudio.Instance().PlayEffect("clawMark.ogg");
         transform.Find("GroupClawMark").GetComponent<Animation>().Play();
     }
@@ -500,14 +500,14 @@ public class HUD : MonoBehaviour
     }
     void updateInfinityAmmo()
     {
-        TimeSpan temp = DateTime.UtcNow - InfinityAmmoTime;
+        TimeSpan elapsed = DateTime.UtcNow - InfinityAmmoTime;
         // Every buff lasts 60000 ms (one minute) measured in real UTC time. It keeps running while
         // the game is paused with Time.timeScale 0.
-        if (temp.TotalMilliseconds < 60000)
+        if (elapsed.TotalMilliseconds < 60000)
         {
             // The bar fills as time passes. For example, after 15 s it shows 15000 / 60000 = 0.25.
-            float num = float.Parse((temp.TotalMilliseconds / 60000).ToString());
-            transform.Find("BuffTimerGroup/InfinityAmmoGroup/PBInfinityAmmo").GetComponent<Image>().fillAmount = num;
+            float progress = float.Parse((elapsed.TotalMilliseconds / 60000).ToString());
+            transform.Find("BuffTimerGroup/InfinityAmmoGroup/PBInfinityAmmo").GetComponent<Image>().fillAmount = progress;
         }
         else
         {
@@ -527,11 +527,11 @@ public class HUD : MonoBehaviour
     }
     void updateRapidReload()
     {
-        TimeSpan temp = DateTime.UtcNow - RapidReloadTime;
-        if (temp.TotalMilliseconds < 60000)
+        TimeSpan elapsed = DateTime.UtcNow - RapidReloadTime;
+        if (elapsed.TotalMilliseconds < 60000)
         {
-            float num = float.Parse((temp.TotalMilliseconds / 60000).ToString());
-            transform.Find("BuffTimerGroup/RapidReloadGroup/PBRapidReload").GetComponent<Image>().fillAmount = num;
+            float progress = float.Parse((elapsed.TotalMilliseconds / 60000).ToString());
+            transform.Find("BuffTimerGroup/RapidReloadGroup/PBRapidReload").GetComponent<Image>().fillAmount = progress;
         }
         else
         {
@@ -549,11 +549,11 @@ public class HUD : MonoBehaviour
     }
     void updateFence()
     {
-        TimeSpan temp = DateTime.UtcNow - FenceTime;
-        if (temp.TotalMilliseconds < 60000)
+        TimeSpan elapsed = DateTime.UtcNow - FenceTime;
+        if (elapsed.TotalMilliseconds < 60000)
         {
-            float num = float.Parse((temp.TotalMilliseconds / 60000).ToString());
-            transform.Find("BuffTimerGroup/FenceGroup/PBFence").GetComponent<Image>().fillAmount = num;
+            float progress = float.Parse((elapsed.TotalMilliseconds / 60000).ToString());
+            transform.Find("BuffTimerGroup/FenceGroup/PBFence").GetComponent<Image>().fillAmount = progress;
         }
         else
         {
@@ -569,12 +569,12 @@ public class HUD : MonoBehaviour
     /// Slides between two states: 0 shows the normal weapon slots, and any other value shows the
     /// temporary-weapon button. A call with the current state does nothing.
     /// </summary>
-    public void ChangeMenuState(int i = 0)
+    public void ChangeMenuState(int state = 0)
     {
-        if (curWeaponState == i)
+        if (curWeaponState == state)
             return;
-        curWeaponState = i;
-        if (i == 0)
+        curWeaponState = state;
+        if (state == 0)
         {
             GameObject.Find("SlotButtons").GetComponent<Animation>().Play("WeaponSlotIn");
             GameObject.Find("SlotButtons").GetComponent<CanvasGroup>().interactable = true;
@@ -599,7 +599,7 @@ public class HUD : MonoBehaviour
         RefreshEnemyUi();
     }
 
-    public void SubEnemy(int i)
+    public void SubEnemy(int count)
     {
         if (isInitWinPanel)
         {
@@ -610,7 +610,7 @@ public class HUD : MonoBehaviour
         // Once the count reaches zero the win panel is scheduled 5 seconds later. isInitWinPanel
         // makes sure it is scheduled only once, even if further kills or recounts arrive during
         // that delay.
-        curEnemyNum -= i;
+        curEnemyNum -= count;
         if (curEnemyNum <= 0)
         {
             curEnemyNum = 0;
@@ -652,11 +652,11 @@ public class HUD : MonoBehaviour
     }
 
     /// <summary>
-    /// Changes life by i. "+" heals and caps life at 5. "-" damages unless isInvincible is set. Any
+    /// Changes life by amount. "+" heals and caps life at 5. "-" damages unless isInvincible is set. Any
     /// other sign only redraws the life bar. All changes are ignored once the lose panel has been
     /// triggered.
     /// </summary>
-    public void RefreshLife(int i,string sign = "-")
+    public void RefreshLife(int amount,string sign = "-")
     {
         if (isInitLosePanel)
         {
@@ -664,7 +664,7 @@ public class HUD : MonoBehaviour
         }
         if (sign.Equals("+"))
         {
-            life += i;
+            life += amount;
             GameObject.Find("PoliceTape").GetComponent<PoliceTapeControl>().PlayNormal();
             if(life > 5)
             {
@@ -677,7 +677,7 @@ public class HUD : MonoBehaviour
             {
                 return;
             }
-            life -= i;
+            life -= amount;
             SAudio.Instance().PlayEffect("hurt.ogg");
             transform.Find("ImgHurt").GetComponent<Animation>().Play();
             transform.Find("HurtSupLife").GetComponent<Animation>().Play();
@@ -701,56 +701,51 @@ public class HUD : MonoBehaviour
 
     private void RefreshEnemyUi()
     {
-        float curNum = (float)curEnemyNum;
-        float allNum = (float)allEnemyNum;
         // A ratio from 0 to 1 drives the fill, the percent text and the zombie icon height. For
         // example, 30 of 120 left gives 0.25, which shows "25%" and places the icon at y = 512 *
         // (0.25 - 1) = -384. If allEnemyNum is 0 the division gives NaN.
-        float value = curNum / allNum;
-        int i = (int)(value * 100f);
+        float ratio = (float)curEnemyNum / allEnemyNum;
+        int percent = (int)(ratio * 100f);
 
-        transform.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = value;
+        transform.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = ratio;
         // The percent can drop below 0 only if curEnemyNum goes negative, so it is clamped for
         // display.
-        if (i <= 0)
+        if (percent <= 0)
         {
-            i = 0;
+            percent = 0;
         }
-        transform.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + i + "%";
-        RectTransform value2 = transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>();
+        transform.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + percent + "%";
 
-        float zombieY = 512f * (value - 1f);
+        float zombieY = 512f * (ratio - 1f);
         Vector3 anchorpos = new Vector3(transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>().anchoredPosition3D.x, zombieY, transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>().anchoredPosition3D.z);
         transform.Find("GroupEnemyRemain/Zombie").GetComponent<RectTransform>().DOAnchorPos3D(anchorpos, 0.2f);
     }
     private void RefreshLifeGroup()
     {
-        float num = (float)life;
         // Life is shown as a fraction of 5. For example, 3 life gives a fillAmount of 0.6.
-        transform.Find("GroupLife/Life/Image").GetComponent<Image>().fillAmount = num / 5;
+        transform.Find("GroupLife/Life/Image").GetComponent<Image>().fillAmount = (float)life / 5;
     }
     public void RefreshThrowSlotView()
     {
-        Transform transform = base.transform.Find("BtnThrowSlot");
+        Transform throwSlot = base.transform.Find("BtnThrowSlot");
         // The throw slot is disabled only when the id is an empty string. Note that
         // ButtonThrowSlotClick also checks for null.
         if (GameDataManager.Instance.CurSpecialWeaponId == "")
         {
-            transform.GetComponent<Button>().enabled = false;
-            transform.Find("ImgBack").gameObject.SetActive(true);
-            transform.Find("ImgIcon").gameObject.SetActive(false);
-            transform.Find("TextRemain").gameObject.SetActive(false);
+            throwSlot.GetComponent<Button>().enabled = false;
+            throwSlot.Find("ImgBack").gameObject.SetActive(true);
+            throwSlot.Find("ImgIcon").gameObject.SetActive(false);
+            throwSlot.Find("TextRemain").gameObject.SetActive(false);
         }
         else
         {
-            transform.GetComponent<Button>().enabled = true;
-            transform.Find("ImgBack").gameObject.SetActive(false);
-            transform.Find("ImgIcon").gameObject.SetActive(true);
-            transform.Find("TextRemain").gameObject.SetActive(true);
-            string curSpecialWeaponId = GameDataManager.Instance.CurSpecialWeaponId;
-            string path = "uiassets/weapons/" + curSpecialWeaponId;
-            transform.Find("ImgIcon").GetComponent<Image>().sprite = (Resources.Load(path, typeof(Sprite)) as Sprite);
-            transform.Find("TextRemain").GetComponent<Text>().text = "X" + GameDataManager.Instance.CurSpecialWeaponNum;
+            throwSlot.GetComponent<Button>().enabled = true;
+            throwSlot.Find("ImgBack").gameObject.SetActive(false);
+            throwSlot.Find("ImgIcon").gameObject.SetActive(true);
+            throwSlot.Find("TextRemain").gameObject.SetActive(true);
+            string path = "uiassets/weapons/" + GameDataManager.Instance.CurSpecialWeaponId;
+            throwSlot.Find("ImgIcon").GetComponent<Image>().sprite = (Resources.Load(path, typeof(Sprite)) as Sprite);
+            throwSlot.Find("TextRemain").GetComponent<Text>().text = "X" + GameDataManager.Instance.CurSpecialWeaponNum;
         }
     }
     /// <summary>
@@ -761,24 +756,23 @@ public class HUD : MonoBehaviour
     {
         isPlayReloadAni = false;
         transform.Find("GroupReload").GetComponent<Animation>().Stop();
-        string value = "";
-        float num = 1f;
+        string ammoText = "";
         if (isInfiniteAmmo)
         {
-            value = (GameDataManager.Instance.LanguageSelect == 0) ? "无限\n弹药" : "Infinite\nAmmo";
+            ammoText = (GameDataManager.Instance.LanguageSelect == 0) ? "无限\n弹药" : "Infinite\nAmmo";
         }
         else
         {
-            value = curAmmoNum + "/" + allAmmoNum;
+            ammoText = curAmmoNum + "/" + allAmmoNum;
         }
         curWeaponAmmo = curAmmoNum;
         // The fill is a share of the magazine. For example, 12 of 30 gives 0.4. If allAmmoNum is 0
         // the division gives a non-finite value.
-        float ammoNumPercent = (float)(curAmmoNum * 100) / (float)allAmmoNum;
+        float ammoNumPercent = (float)(curAmmoNum * 100) / allAmmoNum;
         transform.Find("GroupReload/Image/Image").GetComponent<Image>().fillAmount = (ammoNumPercent / 100);
 
         transform.Find("GroupReload/BG").GetComponent<Image>().fillAmount = 1f;
-        transform.Find("GroupReload/Text").GetComponent<Text>().text = value;
+        transform.Find("GroupReload/Text").GetComponent<Text>().text = ammoText;
     }
     /// <summary>
     /// Guards against restarting the reload animation every frame while it is already playing.
@@ -799,28 +793,27 @@ public class HUD : MonoBehaviour
         // Counts battles finished without watching a video. Watching the double-reward video
         // resets it to 0.
         GameDataManager.Instance.PlayerNoWatchVideoCount += 1;
-        Transform value = MainCanvas.transform.Find("WinPanel");
-        value.gameObject.SetActive(true);
+        Transform winPanel = MainCanvas.transform.Find("WinPanel");
+        winPanel.gameObject.SetActive(true);
 
-        value.Find("Next").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1060");//"继续"
+        winPanel.Find("Next").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1060");//"继续"
         string path = (GameDataManager.Instance.LanguageSelect == 0) ? "uiassets/doubleReward/btn_8_CN" : "uiassets/doubleReward/btn_8";
-        value.Find("BtnSpinWheel/ImgBtn").GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
+        winPanel.Find("BtnSpinWheel/ImgBtn").GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
 
-        float i = (float)life;
-        value.Find("ImgLife/ImgLife").GetComponent<Image>().fillAmount = i / 5;
+        winPanel.Find("ImgLife/ImgLife").GetComponent<Image>().fillAmount = (float)life / 5;
 
-        Transform transform = value.Find("GroupRecordShow");
-        transform.Find("DiamondGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1056");//"打怪得钻石"
-        transform.Find("HeadKillGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1057");//"爆头得金币"
-        transform.Find("NormalKillGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1058");//"打怪得金币"
-        transform.Find("TotalGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1059");//"总计"
-        transform.Find("DiamondGroup/TextDiamondCount").GetComponent<Text>().text = curLevelDropDiamonds.ToString();
-        transform.Find("HeadKillGroup/TextHeadKillCoinCount").GetComponent<Text>().text = curLevelHeadKillCoins.ToString();
-        transform.Find("NormalKillGroup/TextNormlKillCoinCount").GetComponent<Text>().text = curLevelNormlKillCoins.ToString();
-        transform.Find("TotalGroup/TextTotalDiamondCount").GetComponent<Text>().text = curLevelDropDiamonds.ToString();
-        transform.Find("TotalGroup/TextTotalCoinCount").GetComponent<Text>().text = (curLevelHeadKillCoins + curLevelNormlKillCoins).ToString();
+        Transform recordShow = winPanel.Find("GroupRecordShow");
+        recordShow.Find("DiamondGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1056");//"打怪得钻石"
+        recordShow.Find("HeadKillGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1057");//"爆头得金币"
+        recordShow.Find("NormalKillGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1058");//"打怪得金币"
+        recordShow.Find("TotalGroup").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1059");//"总计"
+        recordShow.Find("DiamondGroup/TextDiamondCount").GetComponent<Text>().text = curLevelDropDiamonds.ToString();
+        recordShow.Find("HeadKillGroup/TextHeadKillCoinCount").GetComponent<Text>().text = curLevelHeadKillCoins.ToString();
+        recordShow.Find("NormalKillGroup/TextNormlKillCoinCount").GetComponent<Text>().text = curLevelNormlKillCoins.ToString();
+        recordShow.Find("TotalGroup/TextTotalDiamondCount").GetComponent<Text>().text = curLevelDropDiamonds.ToString();
+        recordShow.Find("TotalGroup/TextTotalCoinCount").GetComponent<Text>().text = (curLevelHeadKillCoins + curLevelNormlKillCoins).ToString();
 
-        Transform imgLevelGroup = value.Find("ImgLevelGroup");
+        Transform imgLevelGroup = winPanel.Find("ImgLevelGroup");
         imgLevelGroup.Find("TextCurrentLevel").GetComponent<Text>().text = GameDataManager.Instance.Level.ToString();
         imgLevelGroup.Find("ImgLastLevel/TextLastLevel").GetComponent<Text>().text = (GameDataManager.Instance.Level - 1).ToString();
         imgLevelGroup.Find("ImgNextLevel/TextLastLevel").GetComponent<Text>().text = (GameDataManager.Instance.Level + 1).ToString();
@@ -830,7 +823,7 @@ public class HUD : MonoBehaviour
 
         // The saved level is advanced here, before SaveData, so the win is kept even if the player
         // leaves from the win panel.
-        int num = GameDataManager.Instance.Level++;
+        GameDataManager.Instance.Level++;
         // The trial weapon lasts for one battle only. It is cleared on win, on loss and on quit so
         // it does not carry over into the next scene.
         WeaponManager.Instance.TryWeaponId = "";
@@ -851,10 +844,10 @@ public class HUD : MonoBehaviour
         // many revives succeeded.
         curReviveNum++;
         perspectiveIsCanMove = false;
-        Transform value = MainCanvas.transform.Find("LosePanel");
-        value.gameObject.SetActive(true);
+        Transform losePanel = MainCanvas.transform.Find("LosePanel");
+        losePanel.gameObject.SetActive(true);
         string path = (GameDataManager.Instance.LanguageSelect == 0) ? "uiassets/battle/die_txt_CN" : "uiassets/battle/die_txt";
-        value.Find("ImgDie").GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
+        losePanel.Find("ImgDie").GetComponent<Image>().sprite = Resources.Load(path, typeof(Sprite)) as Sprite;
 
         WeaponManager.Instance.GetIsHaveLockWeapon();
         bool isHaveLockWeapon = false;
@@ -880,53 +873,50 @@ public class HUD : MonoBehaviour
         // level-up button if any equipped gun has an LV below 100.
         if (curReviveNum <= 1)
         {
-            value.Find("BtnContinue").gameObject.SetActive(true);
-            value.Find("BtnUpLV").gameObject.SetActive(false);
+            losePanel.Find("BtnContinue").gameObject.SetActive(true);
+            losePanel.Find("BtnUpLV").gameObject.SetActive(false);
         }
         else
         {
             if (isHaveLockWeapon)
             {
-                value.Find("BtnContinue").gameObject.SetActive(false);
-                value.Find("BtnUpLV").gameObject.SetActive(true);
+                losePanel.Find("BtnContinue").gameObject.SetActive(false);
+                losePanel.Find("BtnUpLV").gameObject.SetActive(true);
             }
             else
             {
-                value.Find("BtnContinue").gameObject.SetActive(true);
-                value.Find("BtnUpLV").gameObject.SetActive(false);
+                losePanel.Find("BtnContinue").gameObject.SetActive(true);
+                losePanel.Find("BtnUpLV").gameObject.SetActive(false);
             }
         }
         Debug.Log(" hud  lose pane2 ");
-        value.Find("Image/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1061");//"未完成"
-        value.Find("BtnContinue/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1062");//"复活" 
-        value.Find("Retry/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1063");//"重试
-        value.Find("BtnUpLV/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1043");
-        value.Find("ImgLevelGroup/TextCurrentLevel").GetComponent<Text>().text = GameDataManager.Instance.Level.ToString();
+        losePanel.Find("Image/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1061");//"未完成"
+        losePanel.Find("BtnContinue/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1062");//"复活" 
+        losePanel.Find("Retry/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1063");//"重试
+        losePanel.Find("BtnUpLV/Text").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1043");
+        losePanel.Find("ImgLevelGroup/TextCurrentLevel").GetComponent<Text>().text = GameDataManager.Instance.Level.ToString();
         Debug.Log(" hud  lose pane3 ");
-        string btnRetryBg = "uiassets/battle/failure1";
-        value.Find("BtnContinue").GetComponent<Image>().sprite = Resources.Load(btnRetryBg, typeof(Sprite)) as Sprite;
+        string btnContinueBg = "uiassets/battle/failure1";
+        losePanel.Find("BtnContinue").GetComponent<Image>().sprite = Resources.Load(btnContinueBg, typeof(Sprite)) as Sprite;
         Debug.Log(" hud  lose pane4 ");
-        float curNum = (float)curEnemyNum;
-        float allNum = (float)allEnemyNum;
-        float value2 = curNum / allNum;
-        int i = (int)((float)(value2 * 100));
-        value.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = value2;
-        value.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + i + "%";
+        float ratio = (float)curEnemyNum / allEnemyNum;
+        int percent = (int)(ratio * 100);
+        losePanel.Find("GroupEnemyRemain/ImgRemain").GetComponent<Image>().fillAmount = ratio;
+        losePanel.Find("GroupEnemyRemain/TextRemain").GetComponent<Text>().text = LanguageManager.Instance.GetStringForId("1050") + percent + "%";
         SAudio.Instance().PlayEffect("lose.ogg");
 
         WeaponManager.Instance.TryWeaponId = "";
         WeaponManager.Instance.TryWeaponType = -1;
         WeaponManager.Instance.CanTryWeapon = false;
         WeaponManager.Instance.UseTryWeapon = false;
-        int num = GameDataManager.Instance.Level;
         Debug.Log(" hud  lose pane5 ");
         // The game is frozen here, after all panel setup. That is why the animations below are
         // driven through Play with useTimeScale false instead of through Animation.Play.
         Time.timeScale = 0;
         IsPause = true;
 
-        StartCoroutine(Play(value.GetComponent<Animation>(), "LosePanel", false, null));
-        StartCoroutine(Play(value.Find("BtnContinue").GetComponent<Animation>(), "BtnScale", false, null));
+        StartCoroutine(Play(losePanel.GetComponent<Animation>(), "LosePanel", false, null));
+        StartCoroutine(Play(losePanel.Find("BtnContinue").GetComponent<Animation>(), "BtnScale", false, null));
         StartCoroutine(Play(MainCanvas.transform.Find("HUD/HurtSupLife").GetComponent<Animation>(), "HPLost", false, null));
         StartCoroutine(Play(MainCanvas.transform.Find("HUD/GroupClawMark").GetComponent<Animation>(), "ClawMark", false, null));
 
@@ -1003,7 +993,7 @@ public class HUD : MonoBehaviour
             return;
         }
 
-        // Pausing happens before checking ad availability, so both dialogs freeze the game.
+        // Pausing happens before branching on ad availability, so both dialogs freeze the game.
         // Cancelling through ButtonMessageBoxCancel with the gatling type resumes it.
         bool isHaveReward = ADControl.Instance.HasRewardAd((int)AD_TYPE.GATLING);
 
@@ -1117,15 +1107,15 @@ public class HUD : MonoBehaviour
     {
         // Goes back from the temporary weapon to the gun in the selected slot. That is the trial
         // weapon if one is active for that slot type.
-        string tailId = GameDataManager.Instance.CurSelectWeaponType == 0 ? GameDataManager.Instance.MainWeaponId : GameDataManager.Instance.CurSelectWeaponType == 1 ? GameDataManager.Instance.PistolId : GameDataManager.Instance.SecondaryWeaponId;
+        string weaponId = GameDataManager.Instance.CurSelectWeaponType == 0 ? GameDataManager.Instance.MainWeaponId : GameDataManager.Instance.CurSelectWeaponType == 1 ? GameDataManager.Instance.PistolId : GameDataManager.Instance.SecondaryWeaponId;
         if (WeaponManager.Instance.CanTryWeapon && WeaponManager.Instance.UseTryWeapon)
         {
             if (WeaponManager.Instance.TryWeaponType == GameDataManager.Instance.CurSelectWeaponType)
             {
-                tailId = WeaponManager.Instance.TryWeaponId;
+                weaponId = WeaponManager.Instance.TryWeaponId;
             }
         }
-        Weapon.ChangeWeapon(tailId, false);
+        Weapon.ChangeWeapon(weaponId, false);
     }
 
     public void ButtonBackClick()
@@ -1272,9 +1262,9 @@ public class HUD : MonoBehaviour
         Weapon.CurUseWeapon.OnSetAimControlMoveMode();
     }
 
-    private void ButtonMessageBoxOk(int i = 0)
+    private void ButtonMessageBoxOk(int adType = 0)
     {
-        if (i == (int)AD_TYPE.GATLING)
+        if (adType == (int)AD_TYPE.GATLING)
         {
             showVideo((int)AD_TYPE.GATLING);
 
@@ -1286,10 +1276,10 @@ public class HUD : MonoBehaviour
     /// Only the gatling dialog paused the game itself. The revive and double-reward dialogs open
     /// over panels that handle pausing on their own, so those are left paused.
     /// </summary>
-    void ButtonMessageBoxCancel(int i = 0)
+    void ButtonMessageBoxCancel(int adType = 0)
     {
         MainCanvas.transform.Find("PanelMessage/MessageBox").gameObject.SetActive(false);
-        if (i == (int)AD_TYPE.GATLING)
+        if (adType == (int)AD_TYPE.GATLING)
         {
             Time.timeScale = 1;
             IsPause = false;
@@ -1300,31 +1290,31 @@ public class HUD : MonoBehaviour
     /// <summary>
     /// Starts a rewarded video for the given ad type and logs a count event named after that type.
     /// </summary>
-    void showVideo(int i)
+    void showVideo(int adType)
     {
-        if (ADControl.Instance.HasRewardAd(i))
+        if (ADControl.Instance.HasRewardAd(adType))
         {
-            if (i == (int)AD_TYPE.GATLING)
+            if (adType == (int)AD_TYPE.GATLING)
             {
                 ADControl.Instance.CountEvent("gatling");
             }
-            else if (i == (int)AD_TYPE.REWARD_DOUBLE)
+            else if (adType == (int)AD_TYPE.REWARD_DOUBLE)
             {
                 ADControl.Instance.CountEvent("reward");
             }
-            else if (i == (int)AD_TYPE.PLAYER_REVIVE)
+            else if (adType == (int)AD_TYPE.PLAYER_REVIVE)
             {
                 ADControl.Instance.CountEvent("resurrection");
             }
             
-            ADControl.Instance.ShowVideoAd(i);
+            ADControl.Instance.ShowVideoAd(adType);
             MainCanvas.transform.Find("PanelMessage/MessageBox").gameObject.SetActive(false);
             // Stored so PanelVieoClose knows which reward flow to finish. The two result flags are
             // cleared so a result left over from an earlier video cannot be applied to this one.
-            curAdValue = i;
+            curAdValue = adType;
             isVideoReviveFinish = false;
             isVideoDoubleReward = false;
-            if (i == (int)AD_TYPE.GATLING)
+            if (adType == (int)AD_TYPE.GATLING)
             {
                 IsPause = true;
                 Time.timeScale = 0;
