@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;
-using System.Linq;
 using LitJson;
 
 /// <summary>
@@ -68,7 +67,7 @@ public class GroupWeaponList : MonoBehaviour
             // GunInfo/..., GroupTrial, GroupOwnedInfo, GroupNoUnlocked, ImgUsed, ImgSelected,
             // ImgEquipped, ImgLvUp, ImgTrialNow, ImgCanTrial). A missing one makes Find return
             // null and the calls on it throw.
-            GameObject go = (GameObject)Instantiate(Item);
+            GameObject go = Instantiate(Item);
 
             //设置父类对象
             go.transform.parent = rect.content.transform;
@@ -139,7 +138,7 @@ public class GroupWeaponList : MonoBehaviour
         return str;
     }
 
-    #region 类型 SlotLimit 0--main 1--seconday 2--pistol
+    #region 类型 SlotLimit 0--main 1--pistol 2--secondary
     /// <summary>
     /// SlotLimit 0 lists MainWeapons, 1 Pistols and 2 SecondaryWeapons. Any other value leaves data
     /// as an empty ArrayList, so every pooled row is hidden.
@@ -246,7 +245,7 @@ public class GroupWeaponList : MonoBehaviour
                     // LanguageSelect 1 uses the plain grade image and any other value uses the
                     // "_CN" variant. Names elsewhere use CNName only for 0, so a value other than
                     // 0 or 1 pairs the "_CN" image with Name.
-                    gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                    gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                     aniColor = new Color(132f / 255f, 213 / 255f, 245f / 255f);
                     gunOutColor = new Color(141f / 255f, 254 / 255f, 1f);
                 }
@@ -254,7 +253,7 @@ public class GroupWeaponList : MonoBehaviour
                 {
                     gradeName = LanguageManager.Instance.GetStringForId("1010");
                     gradeImagePath = "uiassets/weaponlistpanelnew/icon05";
-                            gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                            gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                     aniColor = new Color(164f / 255f, 108 / 255f, 181 / 255f);
                     gunOutColor = new Color(245f / 255f, 217f / 255f, 254 / 255f);
                 }
@@ -262,7 +261,7 @@ public class GroupWeaponList : MonoBehaviour
                 {
                     gradeName = LanguageManager.Instance.GetStringForId("1011");
                     gradeImagePath = "uiassets/weaponlistpanelnew/icon07";
-                            gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                            gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                     aniColor = new Color(64f / 255f, 167 / 255f, 81 / 255f);
                     gunOutColor = new Color(110 / 255f, 246 / 255f, 73 / 255f);
                 }
@@ -277,9 +276,9 @@ public class GroupWeaponList : MonoBehaviour
                 nobj.transform.Find("GunInfo/GunBg/GunOutLine").GetComponent<Image>().color = gunOutColor;
 
 
-                // The equipped badge image follows the same LanguageSelect == 1 rule as the grade
-                // icons.
-                string yizhuangbeiPath = GameDataManager.Instance.LanguageSelect == 1 ? "uiassets/weaponlistpanelnew/yizhuangbei" : "uiassets/weaponlistpanelnew/yizhuangbei_CN";
+                // The equipped badge image follows the same LanguageSelect == ENGLISH rule as the
+                // grade icons.
+                string yizhuangbeiPath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? "uiassets/weaponlistpanelnew/yizhuangbei" : "uiassets/weaponlistpanelnew/yizhuangbei_CN";
                 nobj.transform.Find("ImgEquipped").GetComponent<Image>().sprite = Resources.Load(yizhuangbeiPath, typeof(Sprite)) as Sprite;
 
                 //设置数据   先根据解锁状态判断数据内容
@@ -472,21 +471,21 @@ public class GroupWeaponList : MonoBehaviour
         // The grid is read as two cells per row, so the target offset is the row number times
         // (cell height + vertical spacing). Example: index 5, height 200, spacing 20 gives
         // Floor(2.5) = 2 rows, so 2 * 220 = 440.
-        float setScrollNormalPosValue = Mathf.Floor(CurSelectItemIndex/2f) * (rect.content.GetChild(0).GetComponent<RectTransform>().rect.height + rect.content.GetComponent<GridLayoutGroup>().spacing.y);
+        float scrollTargetY = Mathf.Floor(CurSelectItemIndex/2f) * (rect.content.GetChild(0).GetComponent<RectTransform>().rect.height + rect.content.GetComponent<GridLayoutGroup>().spacing.y);
 
         // This caps the offset using all pooled children, hidden ones included, not data.Count.
         // childCount / 2 - 1 is integer division, while height * childCount / 2 is float. Example:
         // 9 children, height 200, spacing 20 gives 900 + 3 * 20 = 960. GetChild(0) needs at least
         // one pooled row, so at least one weapon list must be non-empty.
-        float _MaxHeight = rect.content.GetChild(0).GetComponent<RectTransform>().rect.height * rect.content.childCount / 2 + (rect.content.childCount / 2 - 1) * rect.content.GetComponent<GridLayoutGroup>().spacing.y;
+        float maxScrollY = rect.content.GetChild(0).GetComponent<RectTransform>().rect.height * rect.content.childCount / 2 + (rect.content.childCount / 2 - 1) * rect.content.GetComponent<GridLayoutGroup>().spacing.y;
             
-        if(setScrollNormalPosValue > _MaxHeight)
+        if(scrollTargetY > maxScrollY)
         {
-            setScrollNormalPosValue = _MaxHeight;
+            scrollTargetY = maxScrollY;
         }
         // This tweens the content's anchored Y over 0.1 s instead of jumping, so the selected row
         // scrolls into view.
-        rect.content.DOAnchorPosY(setScrollNormalPosValue, 0.1f);
+        rect.content.DOAnchorPosY(scrollTargetY, 0.1f);
     }
     #endregion
 
@@ -497,7 +496,7 @@ public class GroupWeaponList : MonoBehaviour
     /// </summary>
     private ArrayList SortDatasForUnlockLevel(ArrayList data)
     {
-        int[] ints = new int[data.Count];
+        int[] sortKeys = new int[data.Count];
         for (int i = 0; i < data.Count; i++)
         {
             JsonData item = (JsonData)data[i];
@@ -505,43 +504,42 @@ public class GroupWeaponList : MonoBehaviour
             {
                 if(item["UnlockType"].ToString().Equals("LevelAndMoney"))
                 {
-                    int unlockLevel = int.Parse( item["UnlockLevel"].ToString() );
-                    ints[i] = unlockLevel;
+                    sortKeys[i] = int.Parse( item["UnlockLevel"].ToString() );
                 }
                 else
                 {
-                    ints[i] = 9999;
+                    sortKeys[i] = 9999;
                 }
             }
             else
             {
-                ints[i] = 9999;
+                sortKeys[i] = 9999;
             }
         }
 
-        for (int i = 0; i < ints.Length; i++)
+        for (int i = 0; i < sortKeys.Length; i++)
         {
-            Debug.Log("排序前:" + ints[i]);
+            Debug.Log("排序前:" + sortKeys[i]);
         }
 
         //冒泡算法
-        for (int i = 0; i < ints.Length - 1; i++)
+        for (int i = 0; i < sortKeys.Length - 1; i++)
         {
             // This is a bubble sort that swaps only on a strict '>'. Equal keys keep their
             // original relative order, so all the 9999 entries stay in list order at the end.
             // Example: keys [12, 9999, 3, 9999] become [3, 12, 9999, 9999]. An empty list skips
             // the loop because the bound is -1.
-            for (int j = 0; j < ints.Length - i - 1; j++)
+            for (int j = 0; j < sortKeys.Length - i - 1; j++)
             {
                 //当前一个位置的数，比后一个位置的数大，交换 
-                if (ints[j] > ints[j + 1])
+                if (sortKeys[j] > sortKeys[j + 1])
                 {
-                    int temp = ints[j];
-                    ints[j] = ints[j + 1];
-                    ints[j + 1] = temp;
+                    int temp = sortKeys[j];
+                    sortKeys[j] = sortKeys[j + 1];
+                    sortKeys[j + 1] = temp;
 
-                    // The data entries are swapped together with the keys so that ints[k] always
-                    // belongs to data[k].
+                    // The data entries are swapped together with the keys so that sortKeys[k]
+                    // always belongs to data[k].
                     object jsonObject = data[j];
                     data[j] = data[j + 1];
                     data[j + 1] = jsonObject;
@@ -549,9 +547,9 @@ public class GroupWeaponList : MonoBehaviour
             }
         }
 
-        for (int i = 0; i < ints.Length; i++)
+        for (int i = 0; i < sortKeys.Length; i++)
         {
-            Debug.Log("排序后:" + ints[i]);
+            Debug.Log("排序后:" + sortKeys[i]);
         }
 
         return data;
@@ -697,20 +695,20 @@ public class GroupWeaponList : MonoBehaviour
                 {
                     gradeName = LanguageManager.Instance.GetStringForId("1009");
                     gradeImagePath = "uiassets/weaponlistpanelnew/icon16";
-                    gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                    gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                     
                 }
                 else if (gunData.ContainsKey("Grade") && gunData["Grade"].ToString().Equals("Epic"))
                 {
                     gradeName = LanguageManager.Instance.GetStringForId("1010");
                     gradeImagePath = "uiassets/weaponlistpanelnew/icon05";
-                            gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                            gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                 }
                 else
                 {
                     gradeName = LanguageManager.Instance.GetStringForId("1011");
                     gradeImagePath = "uiassets/weaponlistpanelnew/icon07";
-                            gradeImagePath = GameDataManager.Instance.LanguageSelect == 1 ? gradeImagePath : gradeImagePath + "_CN";
+                            gradeImagePath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeImagePath : gradeImagePath + "_CN";
                 }
                 //打开背景组
                 nobj.transform.Find("ImgBG").gameObject.SetActive(true);
@@ -888,8 +886,8 @@ public class GroupWeaponList : MonoBehaviour
         Dictionary<string, JsonData> gunLvLs = WeaponManager.Instance.allWeaponLvDataDic[weaponId];
 
          // 枪械展示图路径
-        string gunOutlinePath = "uiassets/weapons/" + weaponData["ID"];
-        string gunOutOutlinePath = "uiassets/weapons/" + weaponData["ID"] + "_OutLine";
+        string gunImagePath = "uiassets/weapons/" + weaponData["ID"];
+        string gunOutlinePath = "uiassets/weapons/" + weaponData["ID"] + "_OutLine";
 
                 string gradeIconPath = "";
                 Color aniColor;
@@ -898,21 +896,21 @@ public class GroupWeaponList : MonoBehaviour
                 if (weaponData.ContainsKey("Grade") && weaponData["Grade"].Equals("Rare"))
                 {
                     gradeIconPath = "uiassets/weaponlistpanelnew/icon16";
-                    gradeIconPath = GameDataManager.Instance.LanguageSelect == 1 ? gradeIconPath : gradeIconPath + "_CN";
+                    gradeIconPath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeIconPath : gradeIconPath + "_CN";
                     aniColor = new Color(132f / 255f, 213 / 255f, 245f / 255f);
                     gunOutColor = new Color(141f / 255f, 254 / 255f, 1f);
                 }
                 else if (weaponData.ContainsKey("Grade") && weaponData["Grade"].Equals("Epic"))
                 {
                     gradeIconPath = "uiassets/weaponlistpanelnew/icon05";
-                    gradeIconPath = GameDataManager.Instance.LanguageSelect == 1 ? gradeIconPath : gradeIconPath + "_CN";
+                    gradeIconPath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeIconPath : gradeIconPath + "_CN";
                     aniColor = new Color(164f / 255f, 108 / 255f, 181 / 255f);
                     gunOutColor = new Color(245f / 255f, 217f / 255f, 254 / 255f);
                 }
                 else
                 {
                     gradeIconPath = "uiassets/weaponlistpanelnew/icon07";
-                    gradeIconPath = GameDataManager.Instance.LanguageSelect == 1 ? gradeIconPath : gradeIconPath + "_CN";
+                    gradeIconPath = GameDataManager.Instance.LanguageSelect == GameDataManager.SystemLanguage.ENGLISH ? gradeIconPath : gradeIconPath + "_CN";
                     aniColor = new Color(64f / 255f, 167 / 255f, 81 / 255f);
                     gunOutColor = new Color(110 / 255f, 246 / 255f, 73 / 255f);
                 }
@@ -934,8 +932,8 @@ public class GroupWeaponList : MonoBehaviour
 
 
         //装备信息
-        weaponGroupInfo.Find("ImgIconOutLine").GetComponent<Image>().sprite = Resources.Load(gunOutOutlinePath, typeof(Sprite)) as Sprite;
-        weaponGroupInfo.Find("ImgIcon").GetComponent<Image>().sprite = Resources.Load(gunOutlinePath, typeof(Sprite)) as Sprite;
+        weaponGroupInfo.Find("ImgIconOutLine").GetComponent<Image>().sprite = Resources.Load(gunOutlinePath, typeof(Sprite)) as Sprite;
+        weaponGroupInfo.Find("ImgIcon").GetComponent<Image>().sprite = Resources.Load(gunImagePath, typeof(Sprite)) as Sprite;
         weaponGroupInfo.Find("ImgGrade").GetComponent<Image>().sprite = Resources.Load(gradeIconPath, typeof(Sprite)) as Sprite;
 
 
@@ -1011,8 +1009,7 @@ public class GroupWeaponList : MonoBehaviour
                     else if (curLevel > 0)
                     {
                         dis = 5 - curLevel;
-                        float proTemp = float.Parse(dis.ToString()) / 5;
-                        progressValue = 1f - proTemp;
+                        progressValue = 1f - float.Parse(dis.ToString()) / 5;
                     }
                 }
 
@@ -1023,8 +1020,8 @@ public class GroupWeaponList : MonoBehaviour
                 // String 1018 must contain "{0}". If it doesn't, IndexOf returns -1 and
                 // Substring(0, -1) throws. The +3 skips exactly the three characters of "{0}".
                 // Example: dis 10 replaces the token with "10".
-                int len = levelStarStr2.IndexOf("{0}");
-                levelStarStr2 = levelStarStr2.Substring(0, len) + dis + levelStarStr2.Substring(len + 3);
+                int pos = levelStarStr2.IndexOf("{0}");
+                levelStarStr2 = levelStarStr2.Substring(0, pos) + dis + levelStarStr2.Substring(pos + 3);
 
                 // dis is 0 both at a star threshold (5, 15, 30, 60) and at level 0, so both show
                 // text 1017 instead of the counted text.
@@ -1095,17 +1092,17 @@ public class GroupWeaponList : MonoBehaviour
                     float now = (int)curStrValue / 100f;
                     float more = curLevel < 100 ? ((int)moreV / 100f) : now;
 
-                    float n1 = now * 100;
-                    float n2 = more * 100;
-                    int n11 = (int)n1;
-                    int n22 = (int)n2;
+                    float nowScaled = now * 100;
+                    float moreScaled = more * 100;
+                    int nowHundredths = (int)nowScaled;
+                    int moreHundredths = (int)moreScaled;
                     // The gain is the difference of the truncated values, in hundredths. Example:
                     // now 1.25 and next 1.33 give (133 - 125) / 100 = 0.08. The text shows it
                     // without a leading "+".
-                    float sp = n22 - n11;
-                    sp = sp / 100;
+                    float gain = moreHundredths - nowHundredths;
+                    gain = gain / 100;
 
-                    string valueStr = "<color=#4f682a>(" + now + ")</color> <color=#d0301b>" + sp + "</color>";
+                    string valueStr = "<color=#4f682a>(" + now + ")</color> <color=#d0301b>" + gain + "</color>";
                     // The fill is the position of the current value between the level-1 value
                     // (empty) and the level-100 value (full). Example: min1 100, max100 200,
                     // current 125 gives 1 - (-75 / -100) = 0.25. The level table needs entries
