@@ -182,11 +182,11 @@ public class SlotButtons : MonoBehaviour
                 int secondaryPower = WeaponManager.Instance.GetPower(GameDataManager.Instance.SecondaryWeaponId);
                 // Power values are used as keys; of two weapons with equal power the first added
                 // keeps the key, so a tie goes to the main weapon, then the pistol.
-                Dictionary<string, string> tmp = new Dictionary<string, string>();
+                Dictionary<string, string> weaponIdByPower = new Dictionary<string, string>();
                 
-                tmp.Add(maingunPower.ToString(), GameDataManager.Instance.MainWeaponId);
-                tmp.TryAdd(pistolPower.ToString(), GameDataManager.Instance.PistolId);
-                tmp.TryAdd(secondaryPower.ToString(), GameDataManager.Instance.SecondaryWeaponId);
+                weaponIdByPower.Add(maingunPower.ToString(), GameDataManager.Instance.MainWeaponId);
+                weaponIdByPower.TryAdd(pistolPower.ToString(), GameDataManager.Instance.PistolId);
+                weaponIdByPower.TryAdd(secondaryPower.ToString(), GameDataManager.Instance.SecondaryWeaponId);
 
                 ArrayList arrayPower = new ArrayList();
                 arrayPower.Add(maingunPower);
@@ -198,9 +198,8 @@ public class SlotButtons : MonoBehaviour
 
                 for (int i = 0; i < arrayPower.Count; ++i)
                 {
-                    int pid = arrayPower.Count - 1 - i;
-                    string power = arrayPower[pid].ToString();
-                    string weaponId = tmp[power];
+                    string power = arrayPower[arrayPower.Count - 1 - i].ToString();
+                    string weaponId = weaponIdByPower[power];
                     
                     if (int.Parse(WeaponManager.Instance.allWeaponsDic[weaponId]["LV"].ToString()) < 100)
                     {
@@ -289,7 +288,7 @@ public class SlotButtons : MonoBehaviour
 
         // The level-up dot shows only in MainScene and only on slots that are neither level-locked
         // nor waiting for purchase.
-        if (UnityEngine.SceneManagement.SceneManager.GetActiveScene().name == "MainScene" && !transform.Find(btnSlot + "/ImgLock").gameObject.activeSelf && !transform.Find(btnSlot + "/ImgUnlock").gameObject.activeSelf)
+        if (SceneManager.GetActiveScene().name == "MainScene" && !transform.Find(btnSlot + "/ImgLock").gameObject.activeSelf && !transform.Find(btnSlot + "/ImgUnlock").gameObject.activeSelf)
         {
             //是否可以显示提升小红点
             if (EnoughLevelUp(weaponData["ID"].ToString()))
@@ -383,7 +382,7 @@ public class SlotButtons : MonoBehaviour
 
         // outI is the slot before i, wrapping 0 to 2, and it goes to the left anchor.
         int outI = (i - 1) < 0 ? 2 : (i - 1);
-        int innerI = (i + i) > 2 ? 0 : (i + 1);
+        int innerI = (i + 1) > 2 ? 0 : (i + 1);
         string btnName = "BtnSlot";
         if (clockwise)
         {
@@ -529,7 +528,6 @@ public class SlotButtons : MonoBehaviour
                 runAction(i);
                 CurSelectIndex = i;
 
-                bool isShow = MainCanvas.transform.Find("GroupWeaponListNew").gameObject.activeSelf;
                 MainCanvas.transform.Find("GroupWeaponListNew").gameObject.SetActive(true);
                 MainCanvas.transform.Find("GroupWeaponListNew").GetComponent<GroupWeaponList>().initScrollView(i);
 
