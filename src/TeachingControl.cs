@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using DG.Tweening;
 using System;
 using UnityEngine.UI;
 
@@ -323,8 +322,8 @@ public class TeachingControl : MonoBehaviour
             transform.Find("Teaching8/img_shadow").localScale = new Vector3(2, 2, 2);
             // The first child of the weapon list content is the item hint 8 points at. If the list
             // has no children, GetChild(0) throws and the rest of ChangePos is skipped.
-            Transform tfs = transform.parent.Find("GroupWeaponListNew/GroupOne1/Scroll View/Viewport/Content").GetChild(0);
-            transform.Find("Teaching8/img_level").position = tfs.Find("midPoint").position;
+            Transform firstItem = transform.parent.Find("GroupWeaponListNew/GroupOne1/Scroll View/Viewport/Content").GetChild(0);
+            transform.Find("Teaching8/img_level").position = firstItem.Find("midPoint").position;
             transform.Find("Teaching8/img_level_out").position = transform.Find("Teaching8/img_level").position;
 
             // 9
@@ -339,9 +338,9 @@ public class TeachingControl : MonoBehaviour
             // adjust banner, 调整武器按钮的高度，使它在banner上面，不挡住
             if (IvySdk.Instance.GetCanShowBanner())
             {
-                int _height = IvySdk.Instance.GetBannerHeight();
+                int bannerHeight = IvySdk.Instance.GetBannerHeight();
                 Vector3 tmpPos = transform.parent.Find("SlotButtons").position;
-                tmpPos.y = tmpPos.y + _height;
+                tmpPos.y = tmpPos.y + bannerHeight;
 
                 transform.Find("Teaching5/img_weapon").position = tmpPos;
                 transform.Find("Teaching5/img_weapon_out").position = tmpPos;
@@ -359,10 +358,9 @@ public class TeachingControl : MonoBehaviour
             // viewport coordinates, 0..1 on each axis.
             Vector3 viewPos = transform.parent.parent.GetComponent<Camera>().WorldToViewportPoint(Weapon.CurUseWeapon.aimControl.aimPoint.position);
 
-            Vector2 WorldObject2ScreenPosition = new Vector2(viewPos.x, viewPos.y);
             // Viewport coordinates are scaled to pixels. For example, (0.5, 0.25) on a 1920x1080
             // screen gives (960, 270).
-            Vector2 tmpTargetPoint = new Vector2(WorldObject2ScreenPosition.x * Screen.width, WorldObject2ScreenPosition.y * Screen.height);
+            Vector2 tmpTargetPoint = new Vector2(viewPos.x * Screen.width, viewPos.y * Screen.height);
             transform.Find("Teaching3/img_aim").position = tmpTargetPoint;
             transform.Find("Teaching3/img_aim_out").position = tmpTargetPoint;
 
@@ -407,9 +405,9 @@ public class TeachingControl : MonoBehaviour
             // adjust banner
             if (IvySdk.Instance.GetCanShowBanner())
             {
-                int _height = IvySdk.Instance.GetBannerHeight();
+                int bannerHeight = IvySdk.Instance.GetBannerHeight();
                 Vector3 tmpPos = transform.parent.Find("SlotButtons").position;
-                tmpPos.y = tmpPos.y + _height;
+                tmpPos.y = tmpPos.y + bannerHeight;
 
                 transform.Find("Teaching6/img_weapon").position = tmpPos;
                 transform.Find("Teaching6/img_weapon_out").position = tmpPos;
