@@ -194,12 +194,11 @@ public class WeaponManager
 		// Each key must be a catalogue ID already in allWeaponsDic, and each LV within one table
 		// must be unique, or this throws.
 		foreach (string lvKey in allWeaponsLvData.Keys){
-			string keyID = lvKey;
 			Dictionary<string, JsonData> lvDataDic = new Dictionary<string, JsonData> ();
 			for (int i = 0; i < allWeaponsLvData[lvKey].Count; i++) {
 				JsonData lvData = allWeaponsLvData[lvKey][i];
 				
-				if (allWeaponsDic[keyID].ContainsKey("SlotLimit") && (int)allWeaponsDic[keyID]["SlotLimit"][0] == 0) {
+				if (allWeaponsDic[lvKey].ContainsKey("SlotLimit") && (int)allWeaponsDic[lvKey]["SlotLimit"][0] == 0) {
 					if (lvData.ContainsKey("Coins")) {
 						// Prices for slot-0 weapons are raised by 10% in memory. For example, 250
 						// becomes 275, and 125 becomes 137.5, which Math.Round's
@@ -217,7 +216,7 @@ public class WeaponManager
 				
 				lvDataDic.Add(lvData["LV"].ToString(),lvData);
 			}
-			allWeaponLvDataDic.Add(keyID,lvDataDic);
+			allWeaponLvDataDic.Add(lvKey,lvDataDic);
 		}
 
 	}
@@ -365,7 +364,7 @@ public class WeaponManager
 		int ammo = int.Parse (wpData ["Ammo"]);
         int attack = int.Parse(wpData ["Attack"]);
 
-        float rate1 = Weapon.TryFindValueWithDic<float>(Weapon.SHOOT_SPEEDS, id, 0.3f);
+        float shootSpeed = Weapon.TryFindValueWithDic<float>(Weapon.SHOOT_SPEEDS, id, 0.3f);
         if(id == "1026" ||
            id == "1027" ||
            id == "1034" ||
@@ -377,15 +376,15 @@ public class WeaponManager
 		   id == "1107"
           )
         {
-            rate1 *= 0.7f;
+            shootSpeed *= 0.7f;
         }
 
-        float rate = float.Parse (wpData ["ReloadDuration"]);
+        float reloadDuration = float.Parse (wpData ["ReloadDuration"]);
 
         // Time to empty a magazine and reload; p is damage per magazine. For example, ammo 30,
         // attack 10, interval 0.3 and reload 2 give t = 11 and p = 300, so the result is 10*300/11
         // ≈ 273. One ×1.5 key raises p to 450, and the result to 409.
-        float t = rate1 * ammo + rate;
+        float t = shootSpeed * ammo + reloadDuration;
 
         float p = ammo * (float)attack;
 
@@ -468,7 +467,7 @@ public class WeaponManager
         }
 
 		// Convert.ToInt32 rounds to the nearest whole number rather than truncating.
-		return Convert.ToInt32 (Convert.ToDouble (10 * p / t));
+		return Convert.ToInt32 (10 * p / t);
 	}
 	
 	public Dictionary<string,string> GetData(string id,bool isGetBaseData = false)
@@ -490,10 +489,10 @@ public class WeaponManager
         if(id == "1052")
         {
             // Scales with the player's game level, so level 3 gives 340.
-            data["Attack"] = System.Convert.ToString(100 + 80 * GameDataManager.Instance.Level);
+            data["Attack"] = Convert.ToString(100 + 80 * GameDataManager.Instance.Level);
         }
 		
-		if (!allWeaponLvDataDic.ContainsKey(id) | isGetBaseData) {
+		if (!allWeaponLvDataDic.ContainsKey(id) || isGetBaseData) {
 			return data; //特殊武器不需要覆盖武器基础数据
 		}
 		
