@@ -1,4 +1,3 @@
-using LitJson;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.IO;
@@ -238,8 +237,7 @@ public class GameDataManager
             for (int i = 0; i < 7; i++)
             {
                 string key = "login" + i;
-                bool isOn = false;
-                gameSaveData.LoginData.Add(key, isOn);
+                gameSaveData.LoginData.Add(key, false);
             }
         }
         LoginData = gameSaveData.LoginData;
@@ -250,8 +248,7 @@ public class GameDataManager
             for (int i = 1; i <= 6; i++)
             {
                 string key = "teach" + i;
-                bool isOn = false;
-                gameSaveData.TeachData.Add(key, isOn);
+                gameSaveData.TeachData.Add(key, false);
             }
         }
         // Adds any of "teach1".."teach6" missing from an older save without touching existing
@@ -259,10 +256,9 @@ public class GameDataManager
         for (int i = 1; i <= 6; i++)
         {
             string key = "teach" + i;
-            bool isOn = false;
             if (!gameSaveData.TeachData.ContainsKey(key))
             {
-                gameSaveData.TeachData.Add(key, isOn);
+                gameSaveData.TeachData.Add(key, false);
             }
         }
         TeachData = gameSaveData.TeachData;
@@ -346,7 +342,7 @@ public class GameDataManager
         gameSaveData.LastLoginTime = gameSaveData.FirstLoginTime;
         gameSaveData.LoginDataIndex = 0;
         gameSaveData.EarningReward = 0;
-        // 1 selects the secondary weapon as the default open type.
+        // 1 selects the pistol as the default open type.
         gameSaveData.CurSelectWeaponType = 1;
         gameSaveData.IsFixedPerspective = false;
         gameSaveData.IsAssessOver = false;
@@ -361,14 +357,12 @@ public class GameDataManager
         for (int i = 0; i < 7; i++)
         {
             string key = "login" + i;
-            bool isOn = false;
-            gameSaveData.LoginData.Add(key, isOn);
+            gameSaveData.LoginData.Add(key, false);
         }
         for (int i = 1; i <= 6; i++)
         {
             string key = "teach" + i;
-            bool isOn = false;
-            gameSaveData.TeachData.Add(key, isOn);
+            gameSaveData.TeachData.Add(key, false);
         }
 
         if (isDebug)
