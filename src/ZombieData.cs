@@ -7,7 +7,7 @@ using LitJson;
 /// </summary>
 public class ZombieData : MonoBehaviour {
 
-    private string name = null;
+    private string prefabName = null;
     private string nameCN = null;
     private int actorType = 0;
     private int headHp = 0;
@@ -42,7 +42,7 @@ public class ZombieData : MonoBehaviour {
     {
         get
         {
-            return name;
+            return prefabName;
         }
     }
 
@@ -216,7 +216,7 @@ public class ZombieData : MonoBehaviour {
         TextAsset textAsset = (Resources.Load("datas/Actors") as TextAsset);
         // Parses the whole file on every call; id must be a key in it, or the index throws.
         JsonData data=JsonMapper.ToObject(textAsset.text);
-        name = (string)data[id]["Prefab"];
+        prefabName = (string)data[id]["Prefab"];
         level = (int)data[id]["Level"];
         attack = (int)data[id]["Attack"];
         headHp = (int)data[id]["HeadHP"];
@@ -251,7 +251,7 @@ public class ZombieData : MonoBehaviour {
     private void SetNameCN()
     { 
         // Only one prefab gets a Chinese name; others keep NameCN null.
-        if (name == "SA_Zombie_Shopkeeper")
+        if (prefabName == "SA_Zombie_Shopkeeper")
             nameCN = "店员丧尸";
 
     }
