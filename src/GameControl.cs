@@ -31,8 +31,8 @@ public class GameControl : MonoBehaviour
 
     private List<string> allWeaponIds = new List<string> { "1052", "1011", "1101", "11011", "11012" };
     private CurWeaponType curWeaponType;
-    private int nextWeaponId;
-    private float nextWeaponTime;
+    private int nextWeaponIndex;
+    private float lastWeaponChangeTime;
 
     void Start()
     {
@@ -43,12 +43,12 @@ public class GameControl : MonoBehaviour
     void Update()
     {
         //open the show all weapon mode
-        if (Input.GetKey(KeyCode.B) && (Time.realtimeSinceStartup - nextWeaponTime > 0.5f))
+        if (Input.GetKey(KeyCode.B) && (Time.realtimeSinceStartup - lastWeaponChangeTime > 0.5f))
         {
-            nextWeaponTime = Time.realtimeSinceStartup;
+            lastWeaponChangeTime = Time.realtimeSinceStartup;
             // Cycles through allWeaponIds by modulo, so after the fifth press it wraps back to the
             // first id; the 0.5 s real-time gap keeps a held key from switching every frame.
-            Weapon.ChangeWeapon(allWeaponIds[nextWeaponId++ % allWeaponIds.Count], false);
+            Weapon.ChangeWeapon(allWeaponIds[nextWeaponIndex++ % allWeaponIds.Count], false);
         }
     }
     IEnumerator InitWhenLoadSceneEnd()
@@ -74,8 +74,8 @@ public class GameControl : MonoBehaviour
         AddZombieList();
         PlayerData.Instance.ResetHp();
 
-        transform.Find("GameCamera").transform.localPosition = Vector3.zero;
-        transform.Find("GameCamera").transform.localEulerAngles = Vector3.zero;
+        transform.Find("GameCamera").localPosition = Vector3.zero;
+        transform.Find("GameCamera").localEulerAngles = Vector3.zero;
     }
     void ShowZombies()
     {
@@ -99,16 +99,16 @@ public class GameControl : MonoBehaviour
     }
     void AddZombieAppearInfo()
     {
-        string str = "";
+        string paddedLevel = "";
         // Pads to two digits so level 7 loads "Infos_07" while level 12 loads "Infos_12".
         if (level < 10)
         {
-            str += "0";
+            paddedLevel += "0";
         }
-        str += level;
-        if (GameObject.Find("Infos_" + str) == null)
+        paddedLevel += level;
+        if (GameObject.Find("Infos_" + paddedLevel) == null)
         {
-            GameObject infosGo = (GameObject)Instantiate(Resources.Load("sceneprefabs/anchorinfos/Infos_" + str));
+            GameObject infosGo = (GameObject)Instantiate(Resources.Load("sceneprefabs/anchorinfos/Infos_" + paddedLevel));
             infosGo.name = "zombieInfos";
             infosGo.transform.Find("AnchorPoints").gameObject.SetActive(false);
         }
@@ -184,11 +184,11 @@ public class GameControl : MonoBehaviour
             Debug.Log("game over");
         }
     }
-    public int GetZombieCount(int waveCount)
+    public int GetZombieCount(int wave)
     {
         // Returns the child count of "zombiePanel/Wave" plus the number, and throws if that wave
         // object is absent.
-        return GameObject.Find("zombiePanel/Wave" + waveCount).transform.childCount;
+        return GameObject.Find("zombiePanel/Wave" + wave).transform.childCount;
     }
 
 
