@@ -69,9 +69,9 @@ public class IvySdk
                 case 8:
                     GameObject.Find("Canvas/GroupWeaponListNew").GetComponent<GroupWeaponList>().PanelVideoResult(rewardId);
                     break;
-                case 9:
-                case 10:
-                case 11:
+                case (int)AD_TYPE.GATLING:
+                case (int)AD_TYPE.REWARD_DOUBLE:
+                case (int)AD_TYPE.PLAYER_REVIVE:
                     // HUD exists only during a level, so the check keeps menu-time rewards from
                     // failing.
                     if (HUD.instance)
@@ -89,7 +89,7 @@ public class IvySdk
             if (SceneManager.GetActiveScene().name == "MainScene")
             {
                 GameObject.Find("Canvas/MenuPanel").GetComponent<MenuPanel>().PanelVieoClose();
-                GameObject.Find("Canvas/PanelMessage/MessageBox").gameObject.SetActive(false);
+                GameObject.Find("Canvas/PanelMessage/MessageBox").SetActive(false);
             }
             if (HUD.instance)
             {
@@ -103,10 +103,10 @@ public class IvySdk
         Debug.Log("bannerIsShow:"+ bannerIsShow);
     }
     public bool GetCanShowBanner() {
-        int teachCont = GameObject.Find("Canvas/Teaching").GetComponent<TeachingControl>().GetStep();
+        int teachingStep = GameObject.Find("Canvas/Teaching").GetComponent<TeachingControl>().GetStep();
         // Banners stay hidden for a level-1 player until the teaching step passes 4; bannerIsShow
         // does not affect the result.
-        if (GameDataManager.Instance.Level <= 1 && teachCont <= 4)
+        if (GameDataManager.Instance.Level <= 1 && teachingStep <= 4)
         {
             return false;
         } 
@@ -117,9 +117,9 @@ public class IvySdk
         }
     public int GetBannerHeight()
     {
-        int m_BannerHeight=STools.dip2px(90);
-        Debug.Log("GetBannerHeight:" + m_BannerHeight);
-        return m_BannerHeight;
+        int bannerHeight=STools.dip2px(90);
+        Debug.Log("GetBannerHeight:" + bannerHeight);
+        return bannerHeight;
     }
     void Start()
     {
