@@ -26,8 +26,8 @@ public class CoinAndDiamondGroup : MonoBehaviour
         MainCanvas = GameObject.Find("Canvas");
         // Icon positions are taken once here, so an icon that moves later leaves the reward
         // effects at the old spot.
-        targetCoinPos = transform.Find("CoinGroup/ImgIcon").transform.position;
-        targetGemPos = transform.Find("DiamondGroup/ImgIcon").transform.position;
+        targetCoinPos = transform.Find("CoinGroup/ImgIcon").position;
+        targetGemPos = transform.Find("DiamondGroup/ImgIcon").position;
         targetCamera = GameObject.Find("GameCamera").GetComponent<Camera>();
     }
 
@@ -42,8 +42,7 @@ public class CoinAndDiamondGroup : MonoBehaviour
     public void RefreshCoinData(int num, string sign, bool needCount = true,bool flyCoin = false)
     {
         // Only "+" or "-" are accepted; any other sign is logged and nothing changes or is saved.
-        bool b=sign.Equals("+");
-        if (b)
+        if (sign.Equals("+"))
         {
             SAudio.Instance().PlayEffect("OGG/gem.ogg");
             // A battle drop (needCount false) is only shown; the battle's end credits the total.
@@ -127,8 +126,7 @@ public class CoinAndDiamondGroup : MonoBehaviour
     
     public void RefreshDiamondData(int num, string sign, bool needCount=true)
     {
-        bool b=sign.Equals("+");
-        if (b)
+        if (sign.Equals("+"))
         {
             // Gems play "coin.ogg" while coins play "gem.ogg"; each name is used as it stands.
             SAudio.Instance().PlayEffect("coin.ogg");

@@ -40,7 +40,7 @@ public class HeadShotControl : MonoBehaviour
             headEffect.transform.SetParent(transform.parent);
         }
         //引导父物体移动到僵尸脑袋位置
-        Vector3 pos = new Vector3(transform.transform.localPosition.x, transform.transform.localPosition.y + 2.3f, transform.transform.localPosition.z);
+        Vector3 pos = new Vector3(transform.localPosition.x, transform.localPosition.y + 2.3f, transform.localPosition.z);
         headEffect.transform.position = transform.parent.TransformPoint(pos);
         //计算相应的位置，制作飞溅血色特效
         transform.Find("SA_Character" + extraPath + "/Hips_jnt/Spine_jnt/Spine_jnt 1/Chest_jnt/Neck_jnt/effect1/effect").gameObject.SetActive(true);

@@ -24,8 +24,7 @@ public class SceneControl : MonoBehaviour
     private Vector3 btnlvup_pos;
     private Vector3 btnearnings_pos;
     /// <summary>
-    /// Never assigned or read in the shown code; throwslot_pos holds the throw-slot button
-    /// position.
+    /// Never assigned or read; throwslot_pos holds the throw-slot button position.
     /// </summary>
     private Vector3 btnthrowslot_pos;
     // Use this for initialization
@@ -88,8 +87,7 @@ public class SceneControl : MonoBehaviour
         }
         else
         {
-            Vector3 move = btnearnings_pos;
-            transform.Find("Canvas/MenuPanel/panelMianban").position = move; ;
+            transform.Find("Canvas/MenuPanel/panelMianban").position = btnearnings_pos;
         }
 
     }

@@ -52,12 +52,12 @@ public class SoundManager : MonoBehaviour
         bgSource.clip = null;
     }
 
-    public void Playeffect(string str)
+    public void Playeffect(string path)
     {
         if (GameDataManager.Instance.SoundOpen)
         {
-            // Loads the clip on every call; str is a Resources path.
-            AudioClip clip = (AudioClip)Resources.Load(str, typeof(AudioClip));
+            // Loads the clip from Resources on every call.
+            AudioClip clip = (AudioClip)Resources.Load(path, typeof(AudioClip));
             effectSource.PlayOneShot(clip);
         }
 
