@@ -186,7 +186,7 @@ public class GameDataManager
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new GameSaveDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/" + fileName, FileMode.Open);
-            // An exception here propagates to the caller, the stream closed.
+            // An exception here propagates to the caller after the stream is closed.
             try
             {
                 gameSaveData = (GameSaveData)bf.Deserialize(file);

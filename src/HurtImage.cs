@@ -15,7 +15,8 @@ public class HurtImage : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Takes the camera's rotation and turns it 180 degrees about y so the text faces the camera.
+        // Takes the camera's rotation and turns it 180 degrees about y so the text faces the
+        // camera.
         Vector3 rota = Camera.main.transform.eulerAngles;
         rota.y -= 180;
         transform.eulerAngles = rota;
